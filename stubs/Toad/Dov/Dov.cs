@@ -1,0 +1,107 @@
+// Stand-in for Toad's object views (Quest.Toad.Dov): plain WinForms controls showing a TRL's grid, properties, table data or script.
+using System;
+using System.Windows.Forms;
+using Quest.FastData;
+using Quest.Toad.Editor;
+using Quest.Toad.Trl;
+using Quest.Toad.Util.Controls;
+
+namespace Quest.Toad.Dov
+{
+    public class DovUserControl : UserControl
+    {
+        private ITrl trl;
+
+        public virtual ITrl Trl
+        {
+            get { return trl; }
+            set
+            {
+                trl = value;
+                OnTrlChanged();
+            }
+        }
+
+        protected virtual void OnTrlChanged() { }
+
+        protected static FastTable DataOf(ITrl trl) => (trl as SqlTrl)?.FastTable;
+    }
+
+    // The rows of a list TRL; CreateTrl makes the node of a row.
+    public class BaseGridViewControl : DovUserControl
+    {
+        public BaseGridViewControl()
+        {
+            Grid = new FastTableGrid();
+            Controls.Add(Grid);
+        }
+
+        public FastTableGrid Grid { get; }
+        public CreateTrlCallback CreateTrl { get; set; }
+
+        public static BaseGridViewControl CheckControl(ShowTrl trl, Control old, CreateTrlCallback create)
+        {
+            BaseGridViewControl control = old as BaseGridViewControl ?? new BaseGridViewControl();
+            control.CreateTrl = create;
+            return control;
+        }
+
+        public ITrl GetRowTrl(int rowIndex)
+        {
+            FastTable table = DataOf(Trl);
+            return CreateTrl == null || table == null ? null : CreateTrl(Trl, table.Rows[rowIndex]);
+        }
+
+        protected override void OnTrlChanged() => Grid.LoadTable(DataOf(Trl));
+    }
+
+    // The columns of a TRL's result shown as name/value lines.
+    public class BasePropertyViewControl : BaseGridViewControl
+    {
+        public static BasePropertyViewControl CheckControl(ITrl trl, Control old) => old as BasePropertyViewControl ?? new BasePropertyViewControl();
+
+        protected override void OnTrlChanged() => Grid.LoadProperties(DataOf(Trl));
+    }
+
+    // The rows of a DataTabShowTrl.
+    public class TableDataViewControl : BaseGridViewControl
+    {
+    }
+
+    // Shows the source of its TRL in an editor; TrlUpdated runs whenever the TRL's query is done.
+    public class ScriptControl : DovUserControl
+    {
+        private EditorControl viewer;
+
+        public override ITrl Trl
+        {
+            get { return base.Trl; }
+            set
+            {
+                SqlTrl old = base.Trl as SqlTrl;
+                if (old != null)
+                    old.QueryDone -= TrlUpdated;
+                base.Trl = value;
+                SqlTrl current = value as SqlTrl;
+                if (current != null)
+                    current.QueryDone += TrlUpdated;
+            }
+        }
+
+        public EditorControl CreateScriptViewer(ITrl trl, Control old)
+        {
+            viewer = old as EditorControl ?? new EditorControl();
+            ShowSource(trl);
+            return viewer;
+        }
+
+        protected virtual void TrlUpdated(object sender, EventArgs eventArgs) => ShowSource(Trl);
+
+        private void ShowSource(ITrl trl)
+        {
+            ITrlSource source = trl as ITrlSource;
+            if (viewer != null && source != null)
+                viewer.LoadString(source.Source ?? string.Empty);
+        }
+    }
+}
