@@ -15,8 +15,6 @@ using Quest.Toad.Parser;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.QP5;
-using Quest.Toad.Teradata.NsCoach;
-using Quest.Toad.Teradata.NsCoach.LoadAnalysis;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Plugin;
 using System.Drawing;

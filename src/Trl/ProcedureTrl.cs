@@ -13,7 +13,7 @@ namespace Quest.Toad.Teradata.Trl.Procedures
 		public ProcedureTrl(string location, IConnection conn)
 			: base(location, conn)
 		{
-			Description = Global.GetString(typeof(ProcedureTrl), "View {0}.{1}", Parser.Schema, Parser.DatabaseObject);
+			Description = Global.GetString(typeof(ProcedureTrl), "Procedure {0}.{1}", Parser.Schema, Parser.DatabaseObject);
 			Name = Parser.DatabaseObject;
 		}
 

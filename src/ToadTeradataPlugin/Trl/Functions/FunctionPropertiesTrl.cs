@@ -12,7 +12,6 @@ using Quest.Toad.Util;
 using Quest.Toad.Teradata.SQLs;
 using Quest.Toad.Teradata.Trl.TdBaseTrls;
 using Quest.Toad.Teradata.Trl.Utils;
-using Quest.Toad.Teradata.Trl.Utils.Enums;
 using Quest.Toad.Dov;
 
 
@@ -107,7 +106,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        ExecProtectionMode execProt = ConvertUtils.GetExecProtectionMode(row[execProtectionModeHidden].ToString());
+        string execProt = ConvertUtils.GetExecProtectionMode(row[execProtectionModeHidden].ToString());
         row[execProtectionMode] = execProt;
 
       }// of foreach (FastRow row in this.FastTable)
@@ -131,7 +130,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        NullCall nullCallValue = ConvertUtils.GetNullCall(row[nullCalHidden].ToString());
+        string nullCallValue = ConvertUtils.GetNullCall(row[nullCalHidden].ToString());
         row[nullCall] = nullCallValue;
       }// of foreach (FastRow row in this.FastTable)
 
@@ -152,7 +151,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        DeterministicOpt deterministicOptValue = ConvertUtils.GetDeterministicOpt(row[deterministicOptHidden].ToString());
+        string deterministicOptValue = ConvertUtils.GetDeterministicOpt(row[deterministicOptHidden].ToString());
         row[deterministicOpt] = deterministicOptValue;
 
       }// of foreach (FastRow row in this.FastTable)
@@ -173,7 +172,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        ParameterStyle ParamStyle = ConvertUtils.GetParameterStyle(row[parameterStyleHidden].ToString());
+        ConvertUtils.ParameterStyle ParamStyle = ConvertUtils.GetParameterStyle(row[parameterStyleHidden].ToString());
         row[parameterStyle] = ParamStyle.ToString();
 
       }// of foreach (FastRow row in this.FastTable)
@@ -212,7 +211,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
       FastUtil.HideColumn(table, srcFileLanguageHidden);
 
       foreach (FastRow row in this.FastTable) {
-        Language funcLan = ConvertUtils.GetLanuage(row[srcFileLanguageHidden].ToString());
+        ConvertUtils.FunctionLanguage funcLan = ConvertUtils.GetLanuage(row[srcFileLanguageHidden].ToString());
         row[srcFileLanguage] = funcLan.ToString();
 
       }// of foreach (FastRow row in this.FastTable)
@@ -236,7 +235,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
       FastUtil.HideColumn(table, functionTypeHiddenColumn);
 
       foreach (FastRow row in this.FastTable) {
-        FunctionType funcType = ConvertUtils.GetFunctionType(row[functionTypeHiddenColumn].ToString());
+        ConvertUtils.FunctionType funcType = ConvertUtils.GetFunctionType(row[functionTypeHiddenColumn].ToString());
         row[functionType] = funcType.ToString();
 
       }// of foreach (FastRow row in this.FastTable)

@@ -11,7 +11,6 @@ using Quest.Toad.Util;
 using Quest.Toad.Teradata.SQLs;
 using Quest.Toad.Teradata.Trl.TdBaseTrls;
 using Quest.Toad.Teradata.Trl.Utils;
-using Quest.Toad.Teradata.Trl.Utils.Enums;
 using Quest.Toad.Dov;
 
 

@@ -1,6 +1,7 @@
 using Quest.Toad.Db;
 using Quest.Toad.Teradata.Trl.Utils;
 using Quest.Toad.Trl;
+using Quest.Toad.Util;
 using System.Diagnostics;
 using System;
 
@@ -41,7 +42,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
 
         #region ITrlSource Members
 
-        public string Source=>string.Empty;
+        public string Source=>new FunctionScriptTrl(Location + "/SCRIPT", Connection).Source;
 
         public string RecreateSource {
             get { return Source; }

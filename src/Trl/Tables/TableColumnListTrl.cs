@@ -1,0 +1,41 @@
+using Quest.FastData;
+using Quest.Toad.Db;
+using Quest.Toad.Loading;
+using Quest.Toad.Teradata.SQLs;
+using Quest.Toad.Teradata.Trl.TdBaseTrls;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+
+namespace Quest.Toad.Teradata.Trl.Tables
+{
+    /// <summary>
+    /// Columns of a table: shown like the parameters of a procedure, with the table's column query.
+    /// </summary>
+    [InitStep(InitPriority.HIGH)]
+    public class TableColumnListTrl : TdBaseParamListTrl
+    {
+        private static Sql tableColumnList = new Sql(typeof(TableColumnListTrl), "ShowTableColumnList", "Provide column list for a table.");
+
+        public TableColumnListTrl(string location, IConnection connection)
+            : base(location, connection)
+        {
+            Sql = tableColumnList;
+            Name = Global.GetString(typeof(TableColumnListTrl), "Columns");
+        }
+
+        public new static void Init()
+        {
+            tableColumnList.Add(SelectStatements.TableColumnListSql, "Teradata", "6.0");
+        }
+
+        protected override ITrl CreateTrl(FastRow row)
+        {
+            ColumnTrl.ColumnProperties columnProp = new ColumnTrl.ColumnProperties();
+            columnProp.DataType = row["Type"].ToString();
+            columnProp.DefaultValue = row["Default Value"].ToString();
+            columnProp.AllowNull = !(bool)row["Not Null"];
+            columnProp.Comment = row["CommentString"].ToString();
+            return new ColumnTrl(Location + "/" + TrlParser.Encode(row["Name"].ToString()), Connection, columnProp);
+        }
+    }
+}
