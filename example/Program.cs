@@ -21,12 +21,12 @@ namespace Example
             args = args.Where(a => a != "--show").ToArray();
             if (args.Length < 4)
             {
-                Console.Error.WriteLine("usage: Example.exe HOST USER PASSWORD DATABASE [TRL] [--show]");
+                Console.Error.WriteLine("usage: Example.exe HOST USER PASSWORD DATABASE [TRL [CHILD ...]] [--show]");
                 return 2;
             }
             LoadPlugin();
             Connection conn = Connect(args[0], args[1], args[2], args[3]);
-            ITrl trl = args.Length > 4 ? Resolve(conn, args[4]) : conn.SchemaTrl;
+            ITrl trl = args.Length > 4 ? Resolve(conn, args[4], args.Skip(5).ToArray()) : conn.SchemaTrl;
             Print(trl);
             if (show && trl is ITrlShow)
             {
@@ -66,10 +66,14 @@ namespace Example
             return conn;
         }
 
-        // A TRL relative to the connection (TABLE/Samples) or whole.
-        public static ITrl Resolve(Connection conn, string trl)
+        // A TRL relative to the connection (TABLE/Samples) or whole, as the scheme implements it,
+        // then down its children by the last segment of their TRL (INDEXES, DATA, SCRIPT, ...).
+        public static ITrl Resolve(Connection conn, string location, params string[] children)
         {
-            return conn.Scheme.ImplementTrl(trl.Contains("://") ? trl : conn.TypeTrlPath + trl, conn);
+            ITrl trl = conn.Scheme.ImplementTrl(location.Contains("://") ? location : conn.TypeTrlPath + location, conn);
+            foreach (string child in children)
+                trl = ((ITrlList)trl).GetTrls().First(c => c.Location.EndsWith("/" + child, StringComparison.OrdinalIgnoreCase));
+            return trl;
         }
 
         public static void Print(ITrl trl)
