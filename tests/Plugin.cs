@@ -37,6 +37,7 @@ namespace Quest.Toad.Teradata.Tests
             };
             Connection conn = new TeradataProvider().CreateConnection(mediator);
             conn.Connect();
+            File.Delete(copy);
             return conn;
         }
 

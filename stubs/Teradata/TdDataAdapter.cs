@@ -41,15 +41,21 @@ public sealed class TdDataAdapter : DbDataAdapter
 
     protected override int ExecuteBatch()
     {
-        affected = batch.Select(command => command.ExecuteNonQuery()).ToList();
+        affected = new List<int>();
+        foreach (TdCommand command in batch)
+        {
+            affected.Add(command.ExecuteNonQuery()); // when one fails, those before it stay counted
+        }
         return affected.Sum();
     }
 
+    // The adapter asks after a failed batch too: the commands from the failed one on were not executed.
     protected override bool GetBatchedRecordsAffected(int commandIdentifier, out int recordsAffected, out Exception error)
     {
-        recordsAffected = affected[commandIdentifier];
+        bool executed = commandIdentifier < affected.Count;
+        recordsAffected = executed ? affected[commandIdentifier] : 0;
         error = null;
-        return true;
+        return executed;
     }
 
     protected override IDataParameter GetBatchedParameter(int commandIdentifier, int parameterIndex) =>

@@ -291,7 +291,8 @@ internal sealed class TdServer
     private static DataTable Load(SqliteDataReader reader)
     {
         Type[] declared = Enumerable.Range(0, reader.FieldCount)
-            .Select(i => reader.GetDataTypeName(i).Length > 0 ? reader.GetFieldType(i) : null).ToArray();
+            .Select(i => reader.GetDataTypeName(i).Length == 0 ? null
+                : reader.GetDataTypeName(i).Equals("INTEGER", StringComparison.OrdinalIgnoreCase) ? typeof(int) : reader.GetFieldType(i)).ToArray();
         List<object[]> rows = new();
         while (reader.Read())
         {

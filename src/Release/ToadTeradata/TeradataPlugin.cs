@@ -117,6 +117,9 @@ namespace Quest.Toad.Teradata
           if (!string.IsNullOrEmpty(reservedWord))
           {
             reservedWords.Add(reservedWord); 
+            // the list marks ANSI reserved (AR) and non-reserved (AN) words with a suffix
+            if (reservedWord.EndsWith("AR") || reservedWord.EndsWith("AN"))
+              reservedWords.Add(reservedWord.Substring(0, reservedWord.Length - 2));
           }
         }
       }
@@ -213,6 +216,7 @@ namespace Quest.Toad.Teradata
             return new Trl.Macros.MacroListTrl(trl, conn);
           }
         case "PROCEDURE":
+        case "STOREDPROC":
           if (!string.IsNullOrEmpty(tr.DatabaseObject))
           {
             return new Trl.Procedures.ProcedureTrl(trl, conn);
