@@ -69,7 +69,7 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal("Unknown - Q", odd["Primary or Secondary"]);
             Assert.Null(odd["Unique"]);
             Assert.Equal("Partitioned", odd["Ordered or Partitioned"]);
-            Assert.Matches("^Unknown? type - Z$", (string)table.Rows[2]["Ordered or Partitioned"]);
+            Assert.Equal("Unknow type - Z", table.Rows[2]["Ordered or Partitioned"]);
             SqlTrl missing = (SqlTrl)Example.Program.Resolve(conn, "TABLE/Shop/Nope", "INDEXES");
             Assert.Empty(missing.FastTable.Columns); // nothing to derive: the error stays on the node
             Assert.IsType<TdException>(missing.Exception);
