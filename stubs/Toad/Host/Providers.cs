@@ -32,41 +32,14 @@ namespace Quest.Toad.ConnectionProvider
 
 namespace Quest.Toad.Plugin
 {
-    // What a connection type supports.
+    // What a connection type supports; nothing here reads the flags, so the stand-in keeps none.
     public class ConnectionCapabilities
     {
         public ConnectionCapabilities(bool remoteTest, bool recompile, bool schemaVersion, bool userSchema, bool schemaExtraction,
             bool connectionInformation, bool vssEditor, bool scriptWizards, bool queryBuilder, bool debugging, bool dataImport,
             bool explainPlan, bool defaultReadOnly)
         {
-            RemoteTest = remoteTest;
-            Recompile = recompile;
-            SchemaVersion = schemaVersion;
-            UserSchema = userSchema;
-            SchemaExtraction = schemaExtraction;
-            ConnectionInformation = connectionInformation;
-            VssEditor = vssEditor;
-            ScriptWizards = scriptWizards;
-            QueryBuilder = queryBuilder;
-            Debugging = debugging;
-            DataImport = dataImport;
-            ExplainPlan = explainPlan;
-            DefaultReadOnly = defaultReadOnly;
         }
-
-        public bool RemoteTest { get; }
-        public bool Recompile { get; }
-        public bool SchemaVersion { get; }
-        public bool UserSchema { get; }
-        public bool SchemaExtraction { get; }
-        public bool ConnectionInformation { get; }
-        public bool VssEditor { get; }
-        public bool ScriptWizards { get; }
-        public bool QueryBuilder { get; }
-        public bool Debugging { get; }
-        public bool DataImport { get; }
-        public bool ExplainPlan { get; }
-        public bool DefaultReadOnly { get; }
     }
 }
 
