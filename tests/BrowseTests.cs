@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Db;
+using Quest.Toad.Dov;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Filter;
 using Quest.Toad.Notification;
@@ -117,6 +118,8 @@ namespace Quest.Toad.Teradata.Tests
             FastRow name = list.FastTable.Rows[1];
             Assert.Equal(new object[] { "UNICODE", "Specific", "" }, new[] { name["Character Set"], name["Case Specific"], name["Uppercase"] });
             Assert.True(list.FastTable.Columns["Nullable"].Hidden);
+            ColumnTrl selected = Assert.IsType<ColumnTrl>(((BaseGridViewControl)((ShowTrl)list).Show()).GetRowTrl(2)); // the grid's row node
+            Assert.Equal(new object[] { "City", "'Oslo'" }, new object[] { selected.Name, selected.DefaultValue });
         }
 
         [Fact]
@@ -181,11 +184,13 @@ namespace Quest.Toad.Teradata.Tests
                 source("PROCEDURE/Shop/CountPets"));
             Assert.Equal("CREATE FUNCTION Shop.Twice (X INTEGER) RETURNS INTEGER LANGUAGE C EXTERNAL NAME 'twice';",
                 source("FUNCTION/Shop/Twice_Int"));
-            ShowTrl script = (ShowTrl)Plugin.Trl("TABLE/Shop/Pets", "SCRIPT");
+            Connection conn = Plugin.ConnectToCopy();
+            ShowTrl script = (ShowTrl)Example.Program.Resolve(conn, "TABLE/Shop/Pets", "SCRIPT");
             Control shown = script.Show();
             Assert.Equal(PetsDdl, shown.Text);
+            conn.Query("UPDATE DBC.TablesV SET RequestText = 'CREATE TABLE Shop.Pets (Id INTEGER);' WHERE TableName = 'Pets'").Dispose();
             script.Refresh(); // TeradataScriptControl reloads the text when the query is done again
-            Assert.Equal(PetsDdl, shown.Text);
+            Assert.Equal("CREATE TABLE Shop.Pets (Id INTEGER);", shown.Text);
         }
 
         [Fact]

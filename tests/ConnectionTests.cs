@@ -51,7 +51,7 @@ namespace Quest.Toad.Teradata.Tests
                 ("DATABASE/Shop", typeof(Trl.Database.DatabaseTrl)), ("TABLE/Shop", typeof(Trl.Tables.TableListTrl)),
                 ("TABLE/Shop/Pets/COLUMNS", typeof(Trl.Tables.TableColumnListTrl)), ("TABLE/Shop/Pets/COLUMNS/Kind", typeof(Trl.Tables.ColumnTrl)),
                 ("VIEW/Shop/Dogs/COLUMNS", typeof(Trl.Views.ViewColumnListTrl)), ("MACRO/Shop/AddOwner", typeof(Trl.Macros.MacroTrl)),
-                ("PROCEDURE/Shop", typeof(Trl.Procedures.ProcedureListTrl)), ("FUNCTION/Shop/Twice_Int/Twice/Standard", typeof(Trl.Functions.FunctionTrl)),
+                ("PROCEDURE/Shop", typeof(Trl.Procedures.ProcedureListTrl)), ("STOREDPROC/Shop/CountPets", typeof(Trl.Procedures.ProcedureTrl)), ("FUNCTION/Shop/Twice_Int/Twice/Standard", typeof(Trl.Functions.FunctionTrl)),
                 ("INDEX/Shop/PetsByKind", typeof(BaseTrl)) };
             foreach (var route in routes)
                 Assert.IsType(route.Node, Plugin.Trl(route.Trl));

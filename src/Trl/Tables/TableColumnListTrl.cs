@@ -1,4 +1,6 @@
+using System.Windows.Forms;
 using Quest.FastData;
+using Quest.Toad.Dov;
 using Quest.Toad.Db;
 using Quest.Toad.Loading;
 using Quest.Toad.Teradata.SQLs;
@@ -20,12 +22,20 @@ namespace Quest.Toad.Teradata.Trl.Tables
             : base(location, connection)
         {
             Sql = tableColumnList;
+            ShowCallback = CreateControl;
             Name = Global.GetString(typeof(TableColumnListTrl), "Columns");
         }
 
         public new static void Init()
         {
             tableColumnList.Add(SelectStatements.TableColumnListSql, "Teradata", "6.0");
+        }
+
+        public new static Control CreateControl(ShowTrl trl, Control oldControl)
+        {
+            BaseGridViewControl gridControl = BaseGridViewControl.CheckControl(trl, oldControl, (parent, row) => ((TableColumnListTrl)parent).CreateTrl(row));
+            gridControl.Trl = trl;
+            return gridControl;
         }
 
         protected override ITrl CreateTrl(FastRow row)

@@ -68,11 +68,9 @@ namespace Quest.Toad.Dov
     {
     }
 
-    // Shows the source of its TRL in an editor; TrlUpdated runs whenever the TRL's query is done.
+    // Creates the editor of a script view; TrlUpdated runs whenever the TRL's query is done.
     public class ScriptControl : DovUserControl
     {
-        private EditorControl viewer;
-
         public override ITrl Trl
         {
             get { return base.Trl; }
@@ -88,20 +86,8 @@ namespace Quest.Toad.Dov
             }
         }
 
-        public EditorControl CreateScriptViewer(ITrl trl, Control old)
-        {
-            viewer = old as EditorControl ?? new EditorControl();
-            ShowSource(trl);
-            return viewer;
-        }
+        public EditorControl CreateScriptViewer(ITrl trl, Control old) => old as EditorControl ?? new EditorControl();
 
-        protected virtual void TrlUpdated(object sender, EventArgs eventArgs) => ShowSource(Trl);
-
-        private void ShowSource(ITrl trl)
-        {
-            ITrlSource source = trl as ITrlSource;
-            if (viewer != null && source != null)
-                viewer.LoadString(source.Source ?? string.Empty);
-        }
+        protected virtual void TrlUpdated(object sender, EventArgs eventArgs) { }
     }
 }

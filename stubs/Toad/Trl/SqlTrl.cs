@@ -104,12 +104,18 @@ namespace Quest.Toad.Trl
 
         public ShowTrlCallback ShowCallback { get; set; }
 
-        public virtual Control Show(Control previous) => ShowCallback == null ? null : ShowCallback(this, previous);
+        // Builds the view, then runs the query that the view shows.
+        public virtual Control Show(Control previous)
+        {
+            Control control = ShowCallback == null ? null : ShowCallback(this, previous);
+            Refresh();
+            return control;
+        }
 
         public Control Show() => Show(null);
     }
 
-    // Table data: loaded through CreateAdapter, limited to ReadRows (-1 = all), optionally filtered.
+    // Table data: loaded through CreateAdapter, optionally filtered; the plug-in limits it to ReadRows (-1 = all).
     public class DataTabShowTrl : ShowTrl, ITrlHelpTopic
     {
         public DataTabShowTrl(string trl, IConnection conn, string helpFile, string helpTopic) : base(trl, conn)
@@ -127,7 +133,7 @@ namespace Quest.Toad.Trl
         internal override FastTable LoadData(IDbConnection db)
         {
             var table = new FastTable();
-            CreateAdapter(db, Filter, false).Fill(table, ReadRows);
+            CreateAdapter(db, Filter, false).Fill(table);
             return table;
         }
 
