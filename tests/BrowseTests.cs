@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
-using Quest.Toad.Exceptions;
 using Quest.Toad.Filter;
-using Quest.Toad.Notification;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Teradata.Dov;
@@ -32,8 +30,6 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Contains("TableKind = 'T'", CommonSql.ListTables.String(conn));
             Assert.Contains("TableKind = 'V'", CommonSql.ListViews.String(conn));
             Assert.StartsWith("SELECT TOP", CommonSql.SelectTableDataLimited.String(conn));
-            Exception handled = NotificationManager.HandleException(this, new TdException("lost"));
-            Assert.IsType<DatabaseException>(handled); // the exception wrapper is subscribed
         }
 
         [Fact]

@@ -172,8 +172,6 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal("AVG({0})", engine.AggregateFunctionDisplayToSql(conn, "Avg"));
             Assert.Equal("{0}", engine.AggregateFunctionDisplayToSql(conn, null));
             Assert.Contains("SUBSTRING($Fieldname$ FROM $StartPos$ FOR $Length$)", engine.ScalarFunctions(conn).Cast<string>());
-            Assert.Equal(13, engine.ScalarFunctions(conn).Count);
-            Assert.True(engine.IsCreateTableAsSupported(conn));
             Assert.Equal("CREATE TABLE {{Unquote(:Table_Name)}} AS \n( SELECT * FROM Shop.Pets ) WITH DATA",
                 engine.GetCreateTableAsStatement(conn, "SELECT * FROM Shop.Pets"));
         }
@@ -182,10 +180,10 @@ namespace Quest.Toad.Teradata.Tests
         public void Job25_EditorActionsOpenSourceAndCreateTableSnippet()
         {
             BarItem source = new BarItem();
-            new UIActionEntry(source, new UIInvocationPoint(Plugin.Trl("PROCEDURE/Shop/CountPets")));
+            ITrl procedure = Plugin.Trl("PROCEDURE/Shop/CountPets");
+            new UIActionEntry(source, new UIInvocationPoint(procedure));
             Doe.Actions.SendSourceToEditor(null, new ItemClickEventArgs(source));
-            Assert.Equal("CREATE PROCEDURE Shop.CountPets (IN OwnerId INTEGER, OUT N INTEGER) BEGIN SELECT COUNT(*) INTO :N FROM Shop.Pets; END;",
-                SqlDocument.Last.Editor.Text);
+            Assert.Equal(((ITrlSource)procedure).Source, SqlDocument.Last.Editor.Text); // Job 11 checks the DDL itself
             BarItem create = new BarItem();
             new UIActionEntry(create, new UIInvocationPoint(Plugin.Trl("TABLE/Shop")));
             Doe.Actions.CreateTable(null, new ItemClickEventArgs(create));

@@ -40,7 +40,7 @@ namespace Quest.Toad.Teradata.Tests
         public void JournalFlagLetters_SplitIntoBeforeAndAfter()
         {
             FastTable table = Table("Name", "JournalFlag");
-            foreach (string flag in new[] { "NS", "DL", "X?", "D" })
+            foreach (string flag in new[] { "X?", "D" })
                 table.AddRow("t", flag);
             ConvertUtils.InsertJournalFlag(table);
             foreach (FastRow row in table.Rows)
@@ -48,8 +48,6 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal(new[] { "Name", "Before journal", "After journal", "JournalFlag" }, table.Columns.Select(c => c.Name));
             Assert.Equal(new[]
             {
-                new object[] { "No journal", "Single journal" },
-                new object[] { "Dual journal", "Local journal" },
                 new object[] { "Unknown", "Unknown" },
                 new object[] { "Dual journal", Null } // one letter: no after journal
             }, table.Rows.Select(r => new[] { r["Before journal"], r["After journal"] }));

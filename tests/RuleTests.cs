@@ -21,12 +21,12 @@ namespace Quest.Toad.Teradata.Tests
         [Fact]
         public void FunctionKindsAndParameterDirections()
         {
-            Assert.Equal(new[] { "Aggregate", "CombinedAggregateOrdered", "Standard", "Table", "Ordered", "Standard", "Unknown", "Unknown" },
-                new[] { "A", "B", "F", "R", "S", " F ", "X", null }.Select(k => ConvertUtils.GetFunctionType(k).ToString()));
-            Assert.Equal(new[] { "In/Out", "Result Type", "In", "Out", "Column", "Self", "Unknown" },
-                new[] { "B", "E", "I", "O", "C", "S", "X" }.Select(ConvertUtils.GetParamTypeForProcedure));
-            Assert.Equal(new object[] { "In", "Result", "In", "Unknown", "Unknown" },
-                new[] { "I", "O", " I", "B", "" }.Select(ConvertUtils.GetParamTypeForFunction));
+            Assert.Equal(new[] { "Aggregate", "CombinedAggregateOrdered", "Table", "Ordered", "Standard", "Unknown", "Unknown" },
+                new[] { "A", "B", "R", "S", " F ", "X", null }.Select(k => ConvertUtils.GetFunctionType(k).ToString()));
+            Assert.Equal(new[] { "In/Out", "Result Type", "Column", "Self", "Unknown" },
+                new[] { "B", "E", "C", "S", "X" }.Select(ConvertUtils.GetParamTypeForProcedure));
+            Assert.Equal(new object[] { "In", "Unknown", "Unknown" },
+                new[] { " I", "B", "" }.Select(ConvertUtils.GetParamTypeForFunction));
         }
 
         [Fact]

@@ -4,16 +4,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Mono.Data.Sqlite;
 
 namespace Teradata.Client.Provider;
 
 public sealed class TdCommand : DbCommand
 {
-    public TdCommand()
-    {
-    }
-
     public TdCommand(string commandText, TdConnection connection)
     {
         CommandText = commandText;
@@ -28,7 +23,6 @@ public sealed class TdCommand : DbCommand
     public new TdConnection Connection { get; set; }
     public new TdParameterCollection Parameters { get; } = new();
     public new TdTransaction Transaction { get; set; }
-    internal SqliteCommand Running { get; set; }
     protected override DbConnection DbConnection { get => Connection; set => Connection = (TdConnection)value; }
     protected override DbParameterCollection DbParameterCollection => Parameters;
     protected override DbTransaction DbTransaction { get => Transaction; set => Transaction = (TdTransaction)value; }
@@ -39,7 +33,9 @@ public sealed class TdCommand : DbCommand
     {
     }
 
-    public override void Cancel() => Running?.Cancel();
+    public override void Cancel()
+    {
+    }
 
     public override int ExecuteNonQuery()
     {

@@ -13,10 +13,6 @@ public sealed class TdConnection : DbConnection
     private string database = "";
     private ConnectionState state = ConnectionState.Closed;
 
-    public TdConnection()
-    {
-    }
-
     public TdConnection(string connectionString)
     {
         ConnectionString = connectionString;
@@ -38,7 +34,7 @@ public sealed class TdConnection : DbConnection
 
     public override string Database => database;
     public override string DataSource => new TdConnectionStringBuilder(connectionString).DataSource;
-    public override string ServerVersion => Server?.Version ?? "";
+    public override string ServerVersion => "";
     public override ConnectionState State => state;
     internal TdServer Server { get; private set; }
 

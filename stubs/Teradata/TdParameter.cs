@@ -9,7 +9,7 @@ namespace Teradata.Client.Provider;
 
 public enum TdType
 {
-    VarChar, Char, Clob, Integer, SmallInt, ByteInt, BigInt, Decimal, Double, Date, Time, Timestamp, Interval, VarByte, Blob
+    VarChar, Char, Integer, SmallInt, ByteInt, BigInt, Decimal, Double, Date, Time, Timestamp, VarByte, Blob
 }
 
 public sealed class TdParameter : DbParameter

@@ -1,5 +1,5 @@
 // Stand-in for the Teradata database server: per data source (a SQL script) one in-memory SQLite database shared by all
-// sessions, with the DBC catalog; statements SQLite lacks (HELP, SHOW, EXPLAIN, SET SESSION DATABASE, TOP) read that catalog.
+// sessions, with the DBC catalog; statements SQLite lacks (HELP, SHOW, EXPLAIN, TOP) read that catalog.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -43,16 +43,15 @@ internal sealed class TdServer
             DecimalFractionalDigits AS ""Decimal Fractional Digits"", 'F' AS ""Table/View?"", CharType AS ""Char Type"",
             SPParameterType AS ""Parameter Type"", NULL AS ""UDT Name"", CommentString AS ""Comment""
             FROM DBC.ColumnsV WHERE DatabaseName = ? AND TableName = ? ORDER BY ColumnId",
-        ["SHOW TABLE"] = Show, ["SHOW VIEW"] = Show, ["SHOW PROCEDURE"] = Show, ["SHOW MACRO"] = Show
+        ["SHOW TABLE"] = Show, ["SHOW VIEW"] = Show, ["SHOW PROCEDURE"] = Show
     };
 
     private static readonly Dictionary<string, TdServer> servers = new();
     private static readonly Regex leading = new(@"^(?:\s+|--[^\n]*|/\*.*?\*/)*", RegexOptions.Singleline);
     private static readonly Regex part = new(Name);
     private static readonly Regex helpOrShow = Statement(@"(?<s>HELP\s+(?:INDEX|COLUMN\s+\*\s+FROM|SPECIFIC\s+FUNCTION)|"
-        + @"SHOW\s+(?:TABLE|VIEW|PROCEDURE|MACRO))\s+(?<o>" + Name + @"(?:\s*\.\s*" + Name + ")?)");
+        + @"SHOW\s+(?:TABLE|VIEW|PROCEDURE))\s+(?<o>" + Name + @"(?:\s*\.\s*" + Name + ")?)");
     private static readonly Regex explain = Statement(@"EXPLAIN\s+(?<s>.+)");
-    private static readonly Regex setDatabase = Statement(@"(?:SET\s+SESSION\s+)?DATABASE\s+(?<o>" + Name + ")");
     private static readonly Regex top = Statement(@"SELECT\s+TOP\s+(?<n>\d+)\s+(?<s>.+)");
 
     private readonly SqliteConnection db = new("Data Source=:memory:");
@@ -74,10 +73,7 @@ internal sealed class TdServer
                 throw new TdException(Path.GetFileName(script) + ": " + e.Message, e);
             }
         }
-        Version = Convert.ToString(Scalar("SELECT InfoData FROM DBC.dbcinfoV WHERE InfoKey = 'VERSION'"));
     }
-
-    internal string Version { get; }
 
     internal static TdServer Get(string dataSource)
     {
@@ -101,7 +97,7 @@ internal sealed class TdServer
     internal string FindDatabase(string name) =>
         string.IsNullOrEmpty(name) ? null : Scalar("SELECT DatabaseName FROM DBC.DatabasesV WHERE DatabaseName = ?", name) as string;
 
-    internal void Run(string sql) => Query(null, out _, sql);
+    internal void Run(string sql) => Query(out _, sql);
 
     internal void BeginTransaction(string name)
     {
@@ -148,23 +144,18 @@ internal sealed class TdServer
         {
             string statement = Regex.Replace(m.Groups["s"].Value.ToUpperInvariant(), @"\s+", " ");
             string[] parts = part.Matches(m.Groups["o"].Value).Cast<Match>().Select(p => Unquote(p.Value)).ToArray();
-            // The database, the object, and for SHOW its TableKind (the first letter of TABLE, VIEW, PROCEDURE, MACRO).
+            // The database, the object, and for SHOW its TableKind (the first letter of TABLE, VIEW, PROCEDURE).
             object[] arguments = { parts.Length == 2 ? parts[0] : command.Connection.Database, parts.Last(), statement.Substring(5, 1) };
             int count = statement.StartsWith("SHOW") ? 3 : 2;
-            List<DataTable> result = Query(null, out _, help[statement], arguments.Take(count).ToArray());
+            List<DataTable> result = Query(out _, help[statement], arguments.Take(count).ToArray());
             return result[0].Rows.Count > 0 ? result
                 : throw new TdException(string.Format("Object '{0}.{1}' does not exist.", arguments));
-        }
-        if ((m = setDatabase.Match(sql)).Success)
-        {
-            command.Connection.ChangeDatabase(Unquote(m.Groups["o"].Value));
-            return new List<DataTable>();
         }
         if ((m = explain.Match(sql)).Success)
         {
             return new List<DataTable> { Explain(Translate(m.Groups["s"].Value), command.Arguments()) };
         }
-        return Query(command, out affected, Translate(command.CommandText), command.Arguments());
+        return Query(out affected, Translate(command.CommandText), command.Arguments());
     }
 
     internal DataTable SchemaTable(TdCommand command)
@@ -203,7 +194,7 @@ internal sealed class TdServer
         DataTable result = new();
         result.Columns.Add("Explanation", typeof(string));
         int step = 0;
-        foreach (DataTable plan in Query(null, out _, "EXPLAIN QUERY PLAN " + sql, arguments))
+        foreach (DataTable plan in Query(out _, "EXPLAIN QUERY PLAN " + sql, arguments))
         {
             foreach (DataRow row in plan.Rows)
             {
@@ -220,19 +211,15 @@ internal sealed class TdServer
 
     private object Scalar(string sql, params object[] arguments)
     {
-        DataTable table = Query(null, out _, sql, arguments)[0];
+        DataTable table = Query(out _, sql, arguments)[0];
         return table.Rows.Count > 0 ? table.Rows[0][0] : null;
     }
 
-    private List<DataTable> Query(TdCommand owner, out int affected, string sql, params object[] arguments)
+    private List<DataTable> Query(out int affected, string sql, params object[] arguments)
     {
         lock (db)
         {
             using SqliteCommand sqlite = Command(sql, arguments);
-            if (owner != null)
-            {
-                owner.Running = sqlite;
-            }
             try
             {
                 List<DataTable> results = new();
@@ -256,13 +243,6 @@ internal sealed class TdServer
             catch (FormatException e)
             {
                 throw new TdException("A stored value does not fit its column's type: " + e.Message, e);
-            }
-            finally
-            {
-                if (owner != null)
-                {
-                    owner.Running = null;
-                }
             }
         }
     }

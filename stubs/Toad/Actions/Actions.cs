@@ -10,7 +10,6 @@ namespace DevExpress.XtraBars
 {
     public class BarItem
     {
-        public string Caption { get; set; }
     }
 
     public class ItemClickEventArgs : EventArgs

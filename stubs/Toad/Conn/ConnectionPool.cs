@@ -9,15 +9,20 @@ namespace Quest.Toad.Conn
     {
         private sealed class Entry
         {
-            public bool Primary;
-            public bool InUse;
             public object Transaction;
             public readonly object Sync = new object();
         }
 
         private readonly Dictionary<IDbConnection, Entry> entries = new Dictionary<IDbConnection, Entry>();
 
-        public IDbConnection Primary => Find(e => e.Value.Primary);
+        public IDbConnection Primary
+        {
+            get
+            {
+                lock (entries)
+                    return entries.Keys.FirstOrDefault();
+            }
+        }
 
         public IDbConnection[] All
         {
@@ -28,26 +33,10 @@ namespace Quest.Toad.Conn
             }
         }
 
-        public void Add(IDbConnection db, bool primary)
+        public void Add(IDbConnection db)
         {
             lock (entries)
-                entries[db] = new Entry { Primary = primary, InUse = !primary };
-        }
-
-        // A secondary connection nobody uses, now marked as used; null if there is none.
-        public IDbConnection TakeFree()
-        {
-            IDbConnection db = Find(e => !e.Value.Primary && !e.Value.InUse);
-            if (db != null)
-                Get(db).InUse = true;
-            return db;
-        }
-
-        public void Release(IDbConnection db)
-        {
-            Entry entry = Get(db);
-            if (entry != null && !entry.Primary)
-                entry.InUse = false;
+                entries[db] = new Entry();
         }
 
         public object SyncObject(IDbConnection db) => Get(db)?.Sync ?? db;
@@ -71,12 +60,6 @@ namespace Quest.Toad.Conn
         {
             lock (entries)
                 return db != null && entries.TryGetValue(db, out Entry entry) ? entry : null;
-        }
-
-        private IDbConnection Find(System.Func<KeyValuePair<IDbConnection, Entry>, bool> match)
-        {
-            lock (entries)
-                return entries.FirstOrDefault(match).Key;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Quest.Toad.Db
                 return;
             IDbConnection db = CreateConnection();
             OpenConnection(db);
-            pool.Add(db, true);
+            pool.Add(db);
             DoAfterConnect();
         }
 
@@ -63,24 +63,15 @@ namespace Quest.Toad.Db
             pool.Clear();
         }
 
-        // The primary connection, or a free (or new) extra one for other types.
+        // The primary connection.
         public IDbConnection Db(ConnectionType type)
         {
             if (!IsConnected)
                 Connect();
-            if (type == DbKind.Primary)
-                return pool.Primary;
-            IDbConnection db = pool.TakeFree();
-            if (db == null)
-            {
-                db = CreateConnection();
-                OpenConnection(db);
-                pool.Add(db, false);
-            }
-            return db;
+            return pool.Primary;
         }
 
-        public void Release(IDbConnection connection) => pool.Release(connection);
+        public void Release(IDbConnection connection) { }
 
         public object SyncObject(IDbConnection connection) => pool.SyncObject(connection);
 
@@ -204,10 +195,7 @@ namespace Quest.Toad.Db
             return command;
         }
 
-        internal bool ReadColumn(FastColumn column, FastReadOptions options) => ReadDataColumn(column, options);
-
-        protected virtual bool ReadDataColumn(FastColumn column, FastReadOptions options) =>
-            options == FastReadOptions.All || column.DataType != typeof(byte[]);
+        protected virtual bool ReadDataColumn(FastColumn column, FastReadOptions options) => true;
 
         public virtual void SpecialExecute(SpecialExecuteContext context) => context.Handled = false;
 
@@ -320,11 +308,7 @@ namespace Quest.Toad.Db
 
         protected virtual bool DefaultReadOnly() => false;
 
-        protected virtual DatabaseVersion DatabaseVersion()
-        {
-            DbConnection db = Db(DbKind.Primary) as DbConnection;
-            return db == null ? null : new DatabaseVersion(db.ServerVersion);
-        }
+        protected virtual DatabaseVersion DatabaseVersion() => null;
 
         public virtual string DefaultSchema => ConnectOptions?.Database;
 

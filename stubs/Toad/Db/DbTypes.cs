@@ -13,22 +13,16 @@ namespace Quest.Toad.Db
     public interface IConnection
     {
         string ConnectionType { get; }
-        string TypeTrlPath { get; }
         ITrl TypeTrl { get; }
-        ITrl SchemaTrl { get; }
-        TrlScheme Scheme { get; }
-        string DefaultSchema { get; }
         DatabaseVersion DatabaseVersion { get; }
         IDbConnection Db(ConnectionType type);
         void Release(IDbConnection connection);
-        IDataReader Query(string sql, params object[] parameters);
         ToadDataAdapter Adapter(IDbConnection connection, string sql, params object[] parameters);
     }
 
     public enum ConnectionType
     {
-        Primary,
-        Background
+        Primary
     }
 
     public enum IncludePasswordEnum
@@ -81,9 +75,7 @@ namespace Quest.Toad.Db
 
         public Sql(Type owner, string name, string description)
         {
-            Owner = owner;
             Name = name;
-            Description = description;
         }
 
         public Sql(Type owner, string name, string description, string text, string connectionType, string version)
@@ -92,9 +84,7 @@ namespace Quest.Toad.Db
             Add(text, connectionType, version);
         }
 
-        public Type Owner { get; }
         public string Name { get; }
-        public string Description { get; }
 
         // Used when no text is registered for the connection's type.
         public string DefaultText { get; set; }
@@ -154,23 +144,16 @@ namespace Quest.Toad.Db
     // Runs a prepared command of a Connection and reads its result into a FastTable.
     public class ToadDataAdapter
     {
-        private readonly Connection owner;
-
         public ToadDataAdapter(Connection owner, IDbCommand selectCommand)
         {
-            this.owner = owner;
             SelectCommand = selectCommand;
         }
 
         public IDbCommand SelectCommand { get; set; }
         public string OriginalSql { get; set; }
         public bool SpoolResults { get; set; }
-        public FastReadOptions ReadOptions { get; set; }
-
-        public int Fill(FastTable table) => Fill(table, -1);
-
-        // Reads at most maxRows rows (all when negative); returns the number of rows read.
-        public int Fill(FastTable table, int maxRows)
+        // Reads every row; returns the number of rows read.
+        public int Fill(FastTable table)
         {
             using (IDataReader reader = SelectCommand.ExecuteReader())
             {
@@ -179,16 +162,12 @@ namespace Quest.Toad.Db
                     foreach (FastColumn column in ResultSetMeta.ReadColumns(reader))
                         table.Columns.Add(column);
                 }
-                bool[] read = new bool[reader.FieldCount];
-                for (int i = 0; i < read.Length; i++)
-                    read[i] = i >= table.Columns.Count || owner == null || owner.ReadColumn(table.Columns[i], ReadOptions);
                 int count = 0;
                 table.BeginLoadData();
-                while ((maxRows < 0 || count < maxRows) && reader.Read())
+                while (reader.Read())
                 {
                     object[] values = new object[reader.FieldCount];
-                    for (int i = 0; i < values.Length; i++)
-                        values[i] = read[i] ? reader.GetValue(i) : DBNull.Value;
+                    reader.GetValues(values);
                     table.AddRow(values);
                     count++;
                 }

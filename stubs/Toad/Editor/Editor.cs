@@ -70,9 +70,6 @@ namespace Quest.Toad.Editor.Actions
     // A statement the editor offers to the connection before running it the normal way.
     public class SpecialExecuteContext
     {
-        public SpecialExecuteContext(string sql) => Sql = sql;
-
-        public string Sql { get; }
         public bool Handled { get; set; }
     }
 }
@@ -81,7 +78,6 @@ namespace ActiproSoftware.SyntaxEditor
 {
     public class CodeSnippet
     {
-        public string Title { get; set; }
         public string CodeText { get; set; }
 
         // Literal ID -> default value.
@@ -109,7 +105,6 @@ namespace ActiproSoftware.SyntaxEditor
                 {
                     var snippet = new CodeSnippet
                     {
-                        Title = Text(element, "Title"),
                         CodeText = Text(element, "Code")
                     };
                     foreach (XmlElement literal in element.SelectNodes(".//*[local-name()='Literal']"))

@@ -192,10 +192,9 @@ namespace Quest.FastData
         }
     }
 
-    // How a result is read into a FastTable: large objects may be skipped.
+    // How a result is read into a FastTable.
     public enum FastReadOptions
     {
-        All,
-        NoLargeObjects
+        All
     }
 }

@@ -148,9 +148,9 @@ namespace Quest.Toad.Exceptions
 
 namespace Quest.Toad.Settings
 {
-    // Settings of a module: one instance per type; serialized field by field.
+    // Settings of a module: one instance per type; deserialized field by field.
     [Serializable]
-    public abstract class ModuleSettings : ISerializable
+    public abstract class ModuleSettings
     {
         private static readonly Dictionary<Type, ModuleSettings> instances = new Dictionary<Type, ModuleSettings>();
 
@@ -172,22 +172,14 @@ namespace Quest.Toad.Settings
         {
             SettingsSerializer.Read(target, info);
         }
-
-        public virtual void GetObjectData(SerializationInfo info, StreamingContext context) => SettingsSerializer.Write(this, info);
     }
 }
 
 namespace Quest.Toad.Compatibility
 {
-    // Reads and writes settings by field name, so older or newer settings files still load (unknown names are skipped).
+    // Reads settings by field name, so older or newer settings files still load (unknown names are skipped).
     public static class SettingsSerializer
     {
-        public static void Write(object source, SerializationInfo info)
-        {
-            foreach (FieldInfo field in Fields(source.GetType()))
-                info.AddValue(field.Name, field.GetValue(source), field.FieldType);
-        }
-
         public static void Read(object target, SerializationInfo info)
         {
             Dictionary<string, FieldInfo> fields = Fields(target.GetType()).GroupBy(f => f.Name).ToDictionary(g => g.Key, g => g.First());
@@ -220,12 +212,7 @@ namespace Quest.Toad.Cache
     {
         public DBObjectLiveCache(ITrl trl, object data)
         {
-            Trl = trl;
-            Data = data;
         }
-
-        public ITrl Trl { get; }
-        public object Data { get; }
     }
 }
 

@@ -48,8 +48,6 @@ namespace Quest.Toad.ModelerDrawing.DrawingControls
     // A table on the query builder's diagram; Text is its qualified name (database.table).
     public class TableObject
     {
-        public TableObject(string text) => Text = text;
-
         public string Text { get; set; }
     }
 }

@@ -24,9 +24,6 @@ namespace Quest.Toad.Trl
         public Exception Exception { get; set; }
         public bool BackgroundProcessing { get; set; }
 
-        // What EncapsulateData made of the last result.
-        public object Cache { get; private set; }
-
         // The result; the first read runs the query.
         public object Data
         {
@@ -62,7 +59,7 @@ namespace Quest.Toad.Trl
             }
             data = table;
             loaded = true;
-            Cache = EncapsulateData(table);
+            EncapsulateData(table);
             EventHandler handler = QueryDone;
             if (handler != null)
                 handler(this, EventArgs.Empty);
