@@ -12,17 +12,25 @@ namespace Quest.Toad.Dov
     {
         private ITrl trl;
 
-        public virtual ITrl Trl
+        // The view shows its TRL's data once its query has run, and again whenever the query is done.
+        public ITrl Trl
         {
             get { return trl; }
             set
             {
+                SqlTrl old = trl as SqlTrl;
+                if (old != null)
+                    old.QueryDone -= TrlUpdated;
                 trl = value;
-                OnTrlChanged();
+                SqlTrl current = value as SqlTrl;
+                if (current != null)
+                    current.QueryDone += TrlUpdated;
+                if (current != null && current.Loaded)
+                    TrlUpdated(current, EventArgs.Empty);
             }
         }
 
-        protected virtual void OnTrlChanged() { }
+        protected virtual void TrlUpdated(object sender, EventArgs eventArgs) { }
 
         protected static FastTable DataOf(ITrl trl) => (trl as SqlTrl)?.FastTable;
     }
@@ -52,7 +60,7 @@ namespace Quest.Toad.Dov
             return CreateTrl == null || table == null ? null : CreateTrl(Trl, table.Rows[rowIndex]);
         }
 
-        protected override void OnTrlChanged() => Grid.LoadTable(DataOf(Trl));
+        protected override void TrlUpdated(object sender, EventArgs eventArgs) => Grid.LoadTable(DataOf(Trl));
     }
 
     // The columns of a TRL's result shown as name/value lines.
@@ -60,7 +68,7 @@ namespace Quest.Toad.Dov
     {
         public static BasePropertyViewControl CheckControl(ITrl trl, Control old) => old as BasePropertyViewControl ?? new BasePropertyViewControl();
 
-        protected override void OnTrlChanged() => Grid.LoadProperties(DataOf(Trl));
+        protected override void TrlUpdated(object sender, EventArgs eventArgs) => Grid.LoadProperties(DataOf(Trl));
     }
 
     // The rows of a DataTabShowTrl.
@@ -68,26 +76,9 @@ namespace Quest.Toad.Dov
     {
     }
 
-    // Creates the editor of a script view; TrlUpdated runs whenever the TRL's query is done.
+    // Creates the editor of a script view.
     public class ScriptControl : DovUserControl
     {
-        public override ITrl Trl
-        {
-            get { return base.Trl; }
-            set
-            {
-                SqlTrl old = base.Trl as SqlTrl;
-                if (old != null)
-                    old.QueryDone -= TrlUpdated;
-                base.Trl = value;
-                SqlTrl current = value as SqlTrl;
-                if (current != null)
-                    current.QueryDone += TrlUpdated;
-            }
-        }
-
         public EditorControl CreateScriptViewer(ITrl trl, Control old) => old as EditorControl ?? new EditorControl();
-
-        protected virtual void TrlUpdated(object sender, EventArgs eventArgs) { }
     }
 }

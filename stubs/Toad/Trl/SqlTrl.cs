@@ -37,6 +37,8 @@ namespace Quest.Toad.Trl
 
         public FastTable FastTable => Data as FastTable;
 
+        internal bool Loaded => loaded;
+
         // Runs the query (again); a failure leaves an empty table and sets Exception. Raises QueryDone.
         public void Refresh()
         {
