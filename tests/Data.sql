@@ -19,7 +19,7 @@ INSERT INTO DBC.TableTextV (DatabaseName, TableName, TableKind, LineNo, RequestT
     ('Shop', 'AddOwner', 'M', 1, '(INSERT INTO Shop.Owners VALUES (:Id, :Name););'),
     ('Shop', 'CountPets', 'P', 1, 'BEGIN SELECT COUNT(*) INTO :N FROM Shop.Pets; END;'),
     ('Shop', 'Twice_Int', 'F', 1, 'LANGUAGE C EXTERNAL NAME ''twice'';');
-INSERT INTO DBC.TableSizeV VALUES ('Shop', 'Owners', 1048576, 2097152), ('Shop', 'Pets', 2097152, 2097152);
+INSERT INTO DBC.TableSizeV VALUES (0, 'Shop', 'Owners', 524288, 1048576), (1, 'Shop', 'Owners', 524288, 1048576), (0, 'Shop', 'Pets', 2097152, 2097152);
 INSERT INTO DBC.ColumnsV (DatabaseName, TableName, ColumnName, ColumnId, ColumnType, ColumnLength, CharType, ColumnFormat,
     Nullable, DefaultValue, UpperCaseFlag, CommentString, SPParameterType, DecimalTotalDigits, DecimalFractionalDigits) VALUES
     ('Shop', 'Owners', 'Id', 1, 'I', 4, NULL, '-(10)9', 'N', NULL, 'N', 'Owner number', NULL, NULL, NULL),

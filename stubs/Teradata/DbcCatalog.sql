@@ -16,8 +16,9 @@ CREATE TABLE DBC.TablesV (
     PRIMARY KEY (DatabaseName, TableName));
 CREATE VIEW DBC.TablesVX AS SELECT * FROM TablesV;
 
+-- One row for each AMP (Vproc) that holds a part of the table.
 CREATE TABLE DBC.TableSizeV (
-    DatabaseName VARCHAR(128) COLLATE NOCASE, TableName VARCHAR(128) COLLATE NOCASE, CurrentPerm FLOAT, PeakPerm FLOAT);
+    Vproc INTEGER, DatabaseName VARCHAR(128) COLLATE NOCASE, TableName VARCHAR(128) COLLATE NOCASE, CurrentPerm FLOAT, PeakPerm FLOAT);
 
 CREATE TABLE DBC.TableTextV (
     DatabaseName VARCHAR(128) COLLATE NOCASE, TableName VARCHAR(128) COLLATE NOCASE, TableKind CHAR(1), LineNo INTEGER,

@@ -214,7 +214,8 @@ namespace Quest.Toad.Teradata.SQLs {
           end ""Protection type"",
           tables.JournalFlag -- changed in QueryDone
        FROM DBC.TablesV tables
-    , DBC.TableSizeV tableSize
+    , (SELECT DatabaseName, TableName, SUM(CurrentPerm) CurrentPerm, SUM(PeakPerm) PeakPerm
+         FROM DBC.TableSizeV GROUP BY DatabaseName, TableName) tableSize
        WHERE 
           tables.DatabaseName =  tableSize.DatabaseName
           and tables.TableName = tableSize.TableName  
