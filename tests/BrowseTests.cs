@@ -217,10 +217,10 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal(new[] { "INTEGER", "CHAR(3)" }, table.Rows.Select(r => r["Type2"]));
             Assert.True(table.Columns["Type"].Hidden);
             FastRow kind = table.Rows[1];
-            Assert.Equal(new object[] { "LATIN", false, "Not Specific", "Uppercase" },
+            Assert.Equal(new object[] { "LATIN", null, "Not Specific", "Uppercase" }, // Kind's Nullable flag is neither Y nor N
                 new[] { kind["Character Set"], kind["Not Null"], kind["Case Specific"], kind["Uppercase2"] });
-            ColumnTrl id = (ColumnTrl)columns.GetTrls()[0];
-            Assert.Equal(new object[] { "Id", "INTEGER", false }, new object[] { id.Name, id.Datatype, id.AllowNulls });
+            ColumnTrl[] columnNodes = columns.GetTrls().Cast<ColumnTrl>().ToArray();
+            Assert.Equal(new object[] { "Id", "INTEGER", false, true }, new object[] { columnNodes[0].Name, columnNodes[0].Datatype, columnNodes[0].AllowNulls, columnNodes[1].AllowNulls });
             Assert.Equal(2, ((SqlTrl)nodes[1]).FastTable.Rows.Count);
             Assert.Equal(DogsDdl, ((ITrlSource)nodes[2]).Source);
         }

@@ -24,18 +24,18 @@ INSERT INTO DBC.ColumnsV (DatabaseName, TableName, ColumnName, ColumnId, ColumnT
     Nullable, DefaultValue, UpperCaseFlag, CommentString, SPParameterType, DecimalTotalDigits, DecimalFractionalDigits) VALUES
     ('Shop', 'Owners', 'Id', 1, 'I', 4, NULL, '-(10)9', 'N', NULL, 'N', 'Owner number', NULL, NULL, NULL),
     ('Shop', 'Owners', 'Name', 2, 'CV', 40, 2, 'X(20)', 'N', NULL, 'C', NULL, NULL, NULL, NULL),
-    ('Shop', 'Owners', 'City', 3, 'CV', 20, 1, 'X(20)', 'Y', '''Oslo''', 'U', 'Home', NULL, NULL, NULL),
+    ('Shop', 'Owners', 'City', 3, 'CV', 20, 1, 'X(20)', 'U', '''Oslo''', 'U', 'Home', NULL, NULL, NULL),
     ('Shop', 'Pets', 'Id', 1, 'I', 4, NULL, '-(10)9', 'N', NULL, 'N', NULL, NULL, NULL, NULL),
     ('Shop', 'Pets', 'OwnerId', 2, 'I', 4, NULL, '-(10)9', 'N', NULL, 'N', NULL, NULL, NULL, NULL),
     ('Shop', 'Pets', 'Kind', 3, 'CF', 3, 1, 'X(3)', 'Y', NULL, 'B', NULL, NULL, NULL, NULL),
     ('Shop', 'Dogs', 'Id', 1, 'I', 4, NULL, '-(10)9', 'N', NULL, 'N', NULL, NULL, NULL, NULL),
-    ('Shop', 'Dogs', 'Kind', 2, 'CF', 3, 1, 'X(3)', 'Y', NULL, 'U', NULL, NULL, NULL, NULL),
+    ('Shop', 'Dogs', 'Kind', 2, 'CF', 3, 1, 'X(3)', 'U', NULL, 'U', NULL, NULL, NULL, NULL),
     ('Shop', 'AddOwner', 'Id', 1, 'I', 4, NULL, '-(10)9', 'Y', NULL, 'N', NULL, 'I', NULL, NULL),
     ('Shop', 'AddOwner', 'Name', 2, 'CV', 20, 1, 'X(20)', 'Y', NULL, 'N', NULL, 'I', NULL, NULL),
     ('Shop', 'CountPets', 'OwnerId', 1, 'I', 4, NULL, '-(10)9', 'Y', NULL, 'N', NULL, 'I', NULL, NULL),
     ('Shop', 'CountPets', 'N', 2, 'D', 8, NULL, '-(10)9', 'Y', NULL, 'N', 'Count', 'O', 12, 2),
     ('Shop', 'Twice_Int', 'X', 1, 'I', 4, NULL, '-(10)9', 'Y', NULL, 'N', 'Input', 'I', NULL, NULL),
-    ('Shop', 'Twice_Int', 'RETURN0', 2, 'I', 4, NULL, '-(10)9', 'Y', NULL, 'N', NULL, 'O', NULL, NULL);
+    ('Shop', 'Twice_Int', 'RETURN0', 2, 'I', 4, NULL, '-(10)9', 'U', NULL, 'N', NULL, 'O', NULL, NULL);
 INSERT INTO DBC.FunctionsV VALUES ('Shop', 'Twice', 'Twice_Int', '0001', 1, 'I', 'F', 'twice', 'C', 'Y', 'G', 'Y', 'N', 'P');
 INSERT INTO DBC.IndicesV VALUES ('Shop', 'Owners', 1, 'P', 'Y', NULL, 'Id', 1, 'H'), ('Shop', 'Pets', 1, 'P', 'Y', NULL, 'Id', 1, 'H'),
     ('Shop', 'Pets', 4, 'S', 'N', 'PetsByKind', 'Kind', 1, 'V'), ('Shop', 'Pets', 4, 'S', 'N', 'PetsByKind', 'OwnerId', 2, 'V');

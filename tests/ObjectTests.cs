@@ -1,6 +1,7 @@
 using System.Linq;
 using Quest.FastData;
 using Quest.Toad.Trl;
+using Quest.Toad.Teradata.Trl.Tables;
 using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
@@ -67,6 +68,7 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal(new object[] { "X", "RETURN0" }, Column(parameters, "Parameter Name"));
             Assert.Equal(new object[] { "INTEGER", "INTEGER" }, Column(parameters, "Type2"));
             Assert.Equal(new object[] { "In", "Result" }, Column(parameters, "In/Out"));
+            Assert.True(((ColumnTrl)parameters.GetTrls()[1]).AllowNulls); // RETURN0's Nullable flag is neither Y nor N
             Assert.Equal("CREATE FUNCTION Shop.Twice (X INTEGER) RETURNS INTEGER LANGUAGE C EXTERNAL NAME 'twice';",
                 ((ITrlSource)Child(function, "SCRIPT")).Source);
         }

@@ -43,7 +43,7 @@ namespace Quest.Toad.Teradata.Trl.Tables
             ColumnTrl.ColumnProperties columnProp = new ColumnTrl.ColumnProperties();
             columnProp.DataType = row["Type"].ToString();
             columnProp.DefaultValue = row["Default Value"].ToString();
-            columnProp.AllowNull = !(bool)row["Not Null"];
+            columnProp.AllowNull = row["Not Null"] is bool ? !(bool)row["Not Null"] : true;
             columnProp.Comment = row["CommentString"].ToString();
             return new ColumnTrl(Location + "/" + TrlParser.Encode(row["Name"].ToString()), Connection, columnProp);
         }

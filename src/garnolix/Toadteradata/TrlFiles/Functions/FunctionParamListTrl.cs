@@ -113,7 +113,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
             ColumnTrl.ColumnProperties prop = new ColumnTrl.ColumnProperties();
             prop.DataType = row["Type2"].ToString();
             prop.Key = false;
-            prop.AllowNull = !((bool)row["Not Null"]);
+            prop.AllowNull = row["Not Null"] is bool ? !((bool)row["Not Null"]) : true;
             prop.Comment = row["Comment"].ToString();
             ColumnTrl trl = new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
             return trl;

@@ -103,7 +103,7 @@ namespace Quest.Toad.Teradata.Trl.Views {
             prop.DataType = row["Type2"].ToString();
             prop.Key = row["Primary?"] is DBNull ? false : row["Primary?"].ToString().Equals("P");
             prop.UniqueKey = row["Unique?"] is DBNull ? false : row["Unique?"].ToString().Equals("Y");
-            prop.AllowNull = !((bool)row["Not Null"]);
+            prop.AllowNull = row["Not Null"] is bool ? !((bool)row["Not Null"]) : true;
             ColumnTrl trl = new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
             return trl;
         }

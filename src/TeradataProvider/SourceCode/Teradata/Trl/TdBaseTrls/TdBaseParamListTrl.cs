@@ -108,7 +108,7 @@ namespace Quest.Toad.Teradata.Trl.TdBaseTrls
             columnProp.UniqueKey = false;
             columnProp.DataType = row["Type"].ToString();
             columnProp.DefaultValue = row["Default Value"].ToString();
-            columnProp.AllowNull = !(bool)row["Not Null"];
+            columnProp.AllowNull = row["Not Null"] is bool ? !(bool)row["Not Null"] : true;
             columnProp.Comment = row["CommentString"].ToString();
 
             object required = row["SPParameterType"];
