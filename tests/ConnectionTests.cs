@@ -215,6 +215,7 @@ namespace Quest.Toad.Teradata.Tests
             Assert.Equal(QP5.Language.Teradata, parser.Shell.Language);
             Assert.Equal(QP5.ParseInfoVersion.TeradataPE5_Prod, parser.Shell.ParseInfoVersion);
             Assert.Equal(new[] { "INTEGER", "BIGINT", "DECIMAL(10, 2)", "DATE", "TIME", "VARCHAR(50)" }, conn.GetAvailableColumnTypes());
+            Assert.Equal("TIMESTAMP", conn.GetDateTimeDatatype());
             Assert.Equal(new[] { "VarChar", "Integer", "Decimal", "Date", "Time", "Timestamp", "Interval" }, conn.GetDataTypeNames());
         }
     }

@@ -780,7 +780,7 @@ namespace Quest.Toad.Teradata
 
         public override string GetDateTimeDatatype()
         {
-            return "DATE";
+            return "TIMESTAMP";
         }
     }
 
