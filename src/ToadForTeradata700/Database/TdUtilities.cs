@@ -342,43 +342,43 @@ namespace Quest.Toad.Teradata.Trl.Utils
                     format = string.Format("TIMESTAMP {0} WITH TIME ZONE", getDecimalFractionalDigits(row));
                     break;
                 case "YR":
-                    format = string.Format("INERVAL YEAR {0}", getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL YEAR {0}", getTotalDigits(row));
                     break;
                 case "YM":
-                    format = string.Format("INERVAL YEAR {0} TO MONTH", getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL YEAR {0} TO MONTH", getTotalDigits(row));
                     break;
                 case "MO":
-                    format = string.Format("INERVAL MONTH {0}", getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL MONTH {0}", getTotalDigits(row));
                     break;
                 case "DY":
-                    format = string.Format("INERVAL DAY {0}", getTotalDigits(row));
+                    format = string.Format("INTERVAL DAY {0}", getTotalDigits(row));
                     break;
                 case "DH":
-                    format = string.Format("INERVAL DAY {0} TO HOUR", getTotalDigits(row));
+                    format = string.Format("INTERVAL DAY {0} TO HOUR", getTotalDigits(row));
                     break;
                 case "DM":
-                    format = string.Format("INERVAL DAY {0} TO MINUTE", getTotalDigits(row));
+                    format = string.Format("INTERVAL DAY {0} TO MINUTE", getTotalDigits(row));
                     break;
                 case "DS":
-                    format = string.Format("INERVAL DAY {0} TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL DAY {0} TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
                     break;
                 case "HR":
-                    format = string.Format("INERVAL HOUR {0}", getTotalDigits(row));
+                    format = string.Format("INTERVAL HOUR {0}", getTotalDigits(row));
                     break;
                 case "HM":
-                    format = string.Format("INERVAL HOUR {0} TO MINUTE", getTotalDigits(row));
+                    format = string.Format("INTERVAL HOUR {0} TO MINUTE", getTotalDigits(row));
                     break;
                 case "HS":
-                    format = string.Format("INERVAL HOUR {0}  TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL HOUR {0}  TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
                     break;
                 case "MI":
-                    format = string.Format("INERVAL MINUTE {0}", getTotalDigits(row));
+                    format = string.Format("INTERVAL MINUTE {0}", getTotalDigits(row));
                     break;
                 case "MS":
-                    format = string.Format("INERVAL MINUTE {0}  TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
+                    format = string.Format("INTERVAL MINUTE {0}  TO SECOND {1}", getTotalDigits(row), getDecimalFractionalDigits(row));
                     break;
                 case "SC":
-                    format = string.Format("INERVAL SECOND {0}", getAllDigits(row));
+                    format = string.Format("INTERVAL SECOND {0}", getAllDigits(row));
                     break;
                 case "PD":
                     format = "PERIOD(DATE)";

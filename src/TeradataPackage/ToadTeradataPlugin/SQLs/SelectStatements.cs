@@ -62,35 +62,35 @@ namespace Quest.Toad.Teradata.SQLs {
           COALESCE('(' || DecimalFractionalDigits || ')', '') || ' WITH TIME ZONE'    
         when Cols.ColumnType = 'SZ' Then 'TIMESTAMP' || 
           COALESCE('(' || DecimalFractionalDigits || ')', '') || ' WITH TIME ZONE'      
-        when Cols.ColumnType = 'YR' Then 'INERVAL YEAR' || 
+        when Cols.ColumnType = 'YR' Then 'INTERVAL YEAR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')    
-        when Cols.ColumnType = 'YM' Then 'INERVAL YEAR' || 
+        when Cols.ColumnType = 'YM' Then 'INTERVAL YEAR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO MONTH'
-        when Cols.ColumnType = 'MO' Then 'INERVAL MONTH' || 
+        when Cols.ColumnType = 'MO' Then 'INTERVAL MONTH' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  
-        when Cols.ColumnType = 'DY' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DY' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  
-        when Cols.ColumnType = 'DH' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DH' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO HOUR'
-        when Cols.ColumnType = 'DM' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DM' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO MINUTE'    
-        when Cols.ColumnType = 'DS' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DS' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')
-         when Cols.ColumnType = 'HR' Then 'INERVAL HOUR' || 
+         when Cols.ColumnType = 'HR' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')    
-         when Cols.ColumnType = 'HM' Then 'INERVAL HOUR' || 
+         when Cols.ColumnType = 'HM' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '') || ' TO MINUTE'    
-        when Cols.ColumnType = 'HS' Then 'INERVAL HOUR' || 
+        when Cols.ColumnType = 'HS' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')
-        when Cols.ColumnType = 'MI' Then 'INERVAL MINUTE' || 
+        when Cols.ColumnType = 'MI' Then 'INTERVAL MINUTE' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')   
-        when Cols.ColumnType = 'MS' Then 'INERVAL MINUTE' || 
+        when Cols.ColumnType = 'MS' Then 'INTERVAL MINUTE' || 
           COALESCE('(' || DecimalTotalDigits || ')', '') || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')  
         when Cols.ColumnType = 'SC' Then 
-          'INERVAL SECOND' || COALESCE('(' || DecimalTotalDigits || 
+          'INTERVAL SECOND' || COALESCE('(' || DecimalTotalDigits || 
           COALESCE(',' || DecimalFractionalDigits, '') || ')', '')
         when Cols.ColumnType = 'PD' Then 'PERIOD(DATE)'  
         when Cols.ColumnType = 'PT' Then 
@@ -287,35 +287,35 @@ namespace Quest.Toad.Teradata.SQLs {
           COALESCE('(' || DecimalFractionalDigits || ')', '') || ' WITH TIME ZONE'    
         when Cols.ColumnType = 'SZ' Then 'TIMESTAMP' || 
           COALESCE('(' || DecimalFractionalDigits || ')', '') || ' WITH TIME ZONE'      
-        when Cols.ColumnType = 'YR' Then 'INERVAL YEAR' || 
+        when Cols.ColumnType = 'YR' Then 'INTERVAL YEAR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')    
-        when Cols.ColumnType = 'YM' Then 'INERVAL YEAR' || 
+        when Cols.ColumnType = 'YM' Then 'INTERVAL YEAR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO MONTH'
-        when Cols.ColumnType = 'MO' Then 'INERVAL MONTH' || 
+        when Cols.ColumnType = 'MO' Then 'INTERVAL MONTH' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  
-        when Cols.ColumnType = 'DY' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DY' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  
-        when Cols.ColumnType = 'DH' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DH' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO HOUR'
-        when Cols.ColumnType = 'DM' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DM' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO MINUTE'    
-        when Cols.ColumnType = 'DS' Then 'INERVAL DAY' || 
+        when Cols.ColumnType = 'DS' Then 'INTERVAL DAY' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')
-         when Cols.ColumnType = 'HR' Then 'INERVAL HOUR' || 
+         when Cols.ColumnType = 'HR' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')    
-         when Cols.ColumnType = 'HM' Then 'INERVAL HOUR' || 
+         when Cols.ColumnType = 'HM' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '') || ' TO MINUTE'    
-        when Cols.ColumnType = 'HS' Then 'INERVAL HOUR' || 
+        when Cols.ColumnType = 'HS' Then 'INTERVAL HOUR' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')  || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')
-        when Cols.ColumnType = 'MI' Then 'INERVAL MINUTE' || 
+        when Cols.ColumnType = 'MI' Then 'INTERVAL MINUTE' || 
           COALESCE('(' || DecimalTotalDigits || ')', '')   
-        when Cols.ColumnType = 'MS' Then 'INERVAL MINUTE' || 
+        when Cols.ColumnType = 'MS' Then 'INTERVAL MINUTE' || 
           COALESCE('(' || DecimalTotalDigits || ')', '') || ' TO SECOND' 
             || COALESCE('(' || DecimalFractionalDigits || ')', '')  
         when Cols.ColumnType = 'SC' Then 
-          'INERVAL SECOND' || COALESCE('(' || DecimalTotalDigits || 
+          'INTERVAL SECOND' || COALESCE('(' || DecimalTotalDigits || 
           COALESCE(',' || DecimalFractionalDigits, '') || ')', '')
         when Cols.ColumnType = 'PD' Then 'PERIOD(DATE)'  
         when Cols.ColumnType = 'PT' Then 

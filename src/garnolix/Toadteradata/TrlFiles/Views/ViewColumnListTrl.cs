@@ -128,8 +128,8 @@ namespace Quest.Toad.Teradata.Trl.Views {
                         row["Case Specific"] = "Specific";
                         break;
                     default:
-                        row["Uppercase2"] = string.Format("Unknown UpperCaseFlag - {0}", (string)row["UpperCaseFlag"]);
-                        row["Case Specific"] = string.Format("Unknown UpperCaseFlag - {0}", (string)row["UpperCaseFlag"]);
+                        row["Uppercase2"] = string.Format("Unknown UpperCaseFlag - {0}", (string)row["UpperCase"]);
+                        row["Case Specific"] = string.Format("Unknown UpperCaseFlag - {0}", (string)row["UpperCase"]);
                         break;
                 }
             } else {
