@@ -45,8 +45,8 @@ namespace Quest.Toad.Teradata.Trl.Tables
             {
                 FastRow row = foreignKeys.Rows[i];
 
-                TrlCollection childKeys = new TrlCollection();
                 TrlCollection parentKeys = new TrlCollection();
+                TrlCollection childKeys = new TrlCollection();
 
                 string name = getName(row);
                 string schema = row["ChildDB"].ToString();
@@ -60,13 +60,13 @@ namespace Quest.Toad.Teradata.Trl.Tables
                        schema == foreignKeys.Rows[i]["ChildDB"].ToString() &&
                        dbObject == foreignKeys.Rows[i]["ChildTable"].ToString())
                 {
-                    parentKeys.Add(new BaseTrl(childTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode((foreignKeys.Rows[i]["ChildKeyColumn"]).ToString())));
-                    childKeys.Add(new BaseTrl(parentTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode((foreignKeys.Rows[i]["ParentKeyColumn"]).ToString())));
+                    childKeys.Add(new BaseTrl(childTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode((foreignKeys.Rows[i]["ChildKeyColumn"]).ToString())));
+                    parentKeys.Add(new BaseTrl(parentTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode((foreignKeys.Rows[i]["ParentKeyColumn"]).ToString())));
                     ++i; // Increment row counter here because it is used in while statement.
                 }
 
                 if (secondTableTrl != null && !string.IsNullOrEmpty(name))
-                    list.Add(new TrlRelation(name, tableTrl, childKeys.ToArray(), secondTableTrl, parentKeys.ToArray()));
+                    list.Add(new TrlRelation(name, tableTrl, parentKeys.ToArray(), secondTableTrl, childKeys.ToArray()));
 
 
             }

@@ -25,53 +25,53 @@ namespace Quest.Toad.Teradata.Trl.Tables
 		
         internal TrlRelation[] GetParent()
         {
-            var children = new List<TrlRelation>();
+            var parents = new List<TrlRelation>();
             if (hasError)
             {
-                return children.ToArray();
+                return parents.ToArray();
             }
 
             var table = Data as FastTable;
             if (table.Rows.Count == 0)
             {
-                return children.ToArray();
+                return parents.ToArray();
             }
-            var pTrl = new TrlParser(this);
-            pTrl.Extra = null;
-            ITrl parentTrl =  new TableTrl(pTrl.Trl, Connection);
-            var trl = new TrlParser(this);
-            trl.Extra = null;
+            var childTrlParser = new TrlParser(this);
+            childTrlParser.Extra = null;
+            ITrl childTableTrl =  new TableTrl(childTrlParser.Trl, Connection);
+            var parentTrlParser = new TrlParser(this);
+            parentTrlParser.Extra = null;
             string indexName, tableName, schemaName;
             
             for (int i = 0; i < table.Rows.Count; i++)
 			{
                 var table_row = table.Rows[i];
-                var childTrl = new TrlCollection();
-                var parentTableTrl = new TrlCollection();
+                var childKeys = new TrlCollection();
+                var parentKeys = new TrlCollection();
                 indexName = getName(table_row);
                 schemaName = table_row["ParentDB"].ToString();
                 tableName = table_row["ParentTable"].ToString();
-                trl.Schema = schemaName;
-                trl.DatabaseObject = tableName;
-                ITrl childTableTrl = new TableTrl(trl.Trl, Connection);
+                parentTrlParser.Schema = schemaName;
+                parentTrlParser.DatabaseObject = tableName;
+                ITrl parentTableTrl = new TableTrl(parentTrlParser.Trl, Connection);
                 while (i < table.Rows.Count && indexName == getName(table.Rows[i]) &&
                     schemaName == table.Rows[i]["ParentDB"].ToString() &&
                     tableName == table.Rows[i]["ParentTable"].ToString())
                 {
-                    childTrl.Add(
-                        new BaseTrl(pTrl.Trl + "/COLUMNS/" + TrlParser.Encode(table.Rows[i]["ChildKeyColumn"].ToString())));
-                    parentTableTrl.Add(
-                        new BaseTrl(trl.Trl + "/COLUMNS/" + TrlParser.Encode(table.Rows[i]["ParentKeyColumn"].ToString())));
+                    childKeys.Add(
+                        new BaseTrl(childTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode(table.Rows[i]["ChildKeyColumn"].ToString())));
+                    parentKeys.Add(
+                        new BaseTrl(parentTrlParser.Trl + "/COLUMNS/" + TrlParser.Encode(table.Rows[i]["ParentKeyColumn"].ToString())));
                     i++;
                 }
                 i--;
-                if (childTableTrl != null && !string.IsNullOrEmpty(indexName))
+                if (parentTableTrl != null && !string.IsNullOrEmpty(indexName))
                 {
-                    var relation = new TrlRelation(indexName, childTableTrl, parentTableTrl.ToArray(), parentTrl, childTrl.ToArray());
-                    children.Add(relation);
+                    var relation = new TrlRelation(indexName, parentTableTrl, parentKeys.ToArray(), childTableTrl, childKeys.ToArray());
+                    parents.Add(relation);
                 }
 			}
-            return children.ToArray();
+            return parents.ToArray();
         }     
 	}
 }
