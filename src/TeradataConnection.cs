@@ -449,12 +449,12 @@ namespace Quest.Toad.Teradata
             get { return null; }
         }
 
-        public override string GenerateExplainPlan(string sql, string currentSchema, object[] paramaters)
+        public override string GenerateExplainPlan(string sql, string currentSchema, object[] parameters)
         {
           string patternIndentStart = @"^[\t| ]*[1-9]+[0-9]*\)";
             Regex regX = new Regex(patternIndentStart);
 
-            FastTable explainPlan = TdExplain.GetExplainPlan(this, sql, null, paramaters);
+            FastTable explainPlan = TdExplain.GetExplainPlan(this, sql, null, parameters);
             StringBuilder result = new StringBuilder();
             string line;
             bool firstLine = true;

@@ -21,17 +21,17 @@ namespace Quest.Toad.Teradata
 		
 		public void HandleException(object sender, ExceptionEventArgs args)
 		{
-			Exception xception = args.Exception;
+			Exception exception = args.Exception;
 
 			// DB connection exceptions often come wrapped in reflection exceptions
             for (;
-                xception is TargetInvocationException &&
-                xception.InnerException != null;
-                xception = xception.InnerException)
+                exception is TargetInvocationException &&
+                exception.InnerException != null;
+                exception = exception.InnerException)
             {
             }
 			
-            if (xception is TdNetException)
+            if (exception is TdNetException)
             {
                 string msg = "Teradata exception";
                 args.Exception = new DatabaseException(msg, -1, null, args.Exception);

@@ -24,7 +24,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
     readonly string deterministicOpt = "Deterministic option";
     readonly string parameterStyleHidden = "ParameterStyle";
     readonly string parameterStyle = "Parameter style";
-    readonly string nullCalHidden = "NullCall";
+    readonly string nullCallHidden = "NullCall";
     readonly string nullCall = "Call with Null parameter";
     readonly string execProtectionModeHidden = "ExecProtectionMode";
     readonly string execProtectionMode = "Execution protection mode";
@@ -119,18 +119,18 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
     void setNullCall(FastTable table) {
       // Insert column - NullCall
-      int column_index = table.Columns.IndexOf(nullCalHidden);
+      int column_index = table.Columns.IndexOf(nullCallHidden);
 
       table.Columns.Insert(column_index,
        new FastColumn(nullCall, typeof(string)));
 
       // Hide NullCall column
-      FastUtil.HideColumn(table, nullCalHidden);
+      FastUtil.HideColumn(table, nullCallHidden);
 
 
 
       foreach (FastRow row in this.FastTable) {
-        string nullCallValue = ConvertUtils.GetNullCall(row[nullCalHidden].ToString());
+        string nullCallValue = ConvertUtils.GetNullCall(row[nullCallHidden].ToString());
         row[nullCall] = nullCallValue;
       }// of foreach (FastRow row in this.FastTable)
 
@@ -211,7 +211,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
       FastUtil.HideColumn(table, srcFileLanguageHidden);
 
       foreach (FastRow row in this.FastTable) {
-        ConvertUtils.FunctionLanguage funcLan = ConvertUtils.GetLanuage(row[srcFileLanguageHidden].ToString());
+        ConvertUtils.FunctionLanguage funcLan = ConvertUtils.GetLanguage(row[srcFileLanguageHidden].ToString());
         row[srcFileLanguage] = funcLan.ToString();
 
       }// of foreach (FastRow row in this.FastTable)

@@ -32,11 +32,11 @@ namespace Quest.Toad.Teradata.Trl.Procedures
         private static Sql sqlProcedureListV = new Sql(typeof(ProcedureListTrl), "ShowProcedureListV", "Provide a list of SQL procedures (uses V view).");
         public static void Init()
         {
-            string byUser = "'P'";
-            string sqlString = string.Format(Quest.Toad.Teradata.SQLs.SelectStatements.TablesSqlVX, byUser);
+            string tableKind = "'P'";
+            string sqlString = string.Format(Quest.Toad.Teradata.SQLs.SelectStatements.TablesSqlVX, tableKind);
             sqlProcedureListVX.Add(sqlString,"Teradata","6.0");
 
-            sqlString = string.Format(Quest.Toad.Teradata.SQLs.SelectStatements.TablesSqlV, byUser);
+            sqlString = string.Format(Quest.Toad.Teradata.SQLs.SelectStatements.TablesSqlV, tableKind);
             sqlProcedureListV.Add(sqlString,"Teradata","6.0");
         }
 

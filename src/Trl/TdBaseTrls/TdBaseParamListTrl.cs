@@ -111,12 +111,10 @@ namespace Quest.Toad.Teradata.Trl.TdBaseTrls
             columnProp.AllowNull = row["Not Null"] is bool ? !(bool)row["Not Null"] : true;
             columnProp.Comment = row["CommentString"].ToString();
 
-            object required = row["SPParameterType"];
-            string paramTypeTemp;
-            if (required != null)
+            object parameterType = row["SPParameterType"];
+            if (parameterType != null)
             {
-                paramTypeTemp = required.ToString();
-                switch (paramTypeTemp)
+                switch (parameterType.ToString())
                 {
                     case "E":
                         columnProp.Direction = ParameterDirection.ReturnValue;

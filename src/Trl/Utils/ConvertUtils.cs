@@ -87,7 +87,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
         }
 
 		// convert string to FunctionLanguage
-        internal static ConvertUtils.FunctionLanguage GetLanuage(string language)
+        internal static ConvertUtils.FunctionLanguage GetLanguage(string language)
 		{
 			if (string.IsNullOrEmpty(language))
 			{
@@ -472,9 +472,9 @@ namespace Quest.Toad.Teradata.Trl.Utils
 		}
 		
 		// get parameter type for procedure based on value
-        internal static string GetParamTypeForProcedure(string apParameterType)
+        internal static string GetParamTypeForProcedure(string spParameterType)
 		{
-            switch (apParameterType)
+            switch (spParameterType)
             {
                 case "B":
                     return "In/Out";
