@@ -64,7 +64,7 @@ namespace Quest.Toad.Teradata
         /// <returns>ArrayList or functions usable in the controlstatement conditions</returns>
         public override ArrayList ScalarFunctions(IConnection connection)
         {
-            ArrayList result = new ArrayList 
+            return new ArrayList 
             {                
                 Toad.Util.Global.GetString(typeof(Toad.QueryBuilder.SqlEngine), "AVG($Fieldname$)" ),
                 Toad.Util.Global.GetString(typeof(Toad.QueryBuilder.SqlEngine),"BETWEEN $Const$ AND $Const$ "),
@@ -80,7 +80,6 @@ namespace Quest.Toad.Teradata
                 Toad.Util.Global.GetString(typeof(Toad.QueryBuilder.SqlEngine),"TRIM($Fieldname$)" ),
                 Toad.Util.Global.GetString(typeof(Toad.QueryBuilder.SqlEngine),"UPPER($Fieldname$)" )
             };
-            return result;
         }
 
         /// <summary>

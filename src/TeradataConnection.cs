@@ -103,8 +103,7 @@ namespace Quest.Toad.Teradata
 
                 shell.ParameterPrefix = ":";
 
-                Quest.Toad.Parser.ParserShell result = new Quest.Toad.Parser.ParserShell(shell);
-                return result;
+                return new Quest.Toad.Parser.ParserShell(shell);
             }
         }
         #endregion
@@ -232,8 +231,7 @@ namespace Quest.Toad.Teradata
         /// </summary>
         public override bool ChangePassword()
         {
-            bool res = false;
-            return res;
+            return false;
         }
 
         public override void AssignParameterType(IDataParameter par, string datatype, string other)
@@ -250,7 +248,7 @@ namespace Quest.Toad.Teradata
 
         public override string[] GetDataTypeNames()
         {
-            string[] types = new string[] {
+            return new string[] {
                     "VarChar",                    
                     "Integer",
                     "Decimal",
@@ -258,7 +256,6 @@ namespace Quest.Toad.Teradata
                     "Time",
                     "Timestamp",
                     "Interval" };
-            return types;
         }
 
         public override string GetDataTypeName(IDataParameter parameter)
@@ -298,12 +295,11 @@ namespace Quest.Toad.Teradata
             if (adapter == null)
                 return null;
 
-            TdConnection conn = adapter.SelectCommand.Connection as TdConnection; ;
+            TdConnection conn = adapter.SelectCommand.Connection as TdConnection;
             if (conn == null)
                 return null;
 
-            TdCommandBuilder commandBuilder = new TdCommandBuilder((TdDataAdapter)adapter);
-            return commandBuilder;
+            return new TdCommandBuilder((TdDataAdapter)adapter);
         }
 
         public override void PrepareCommandBuilder(object commandBuilder)
@@ -357,8 +353,7 @@ namespace Quest.Toad.Teradata
         protected override IDbConnection CreateConnection()
         {
             // trying connection
-            TdConnection connection = new TdConnection(ConnectString);
-            return connection;
+            return new TdConnection(ConnectString);
         }
 
         /// <summary>
@@ -612,7 +607,7 @@ namespace Quest.Toad.Teradata
             {
                 try
                 {
-                    adapter.SelectCommand = new TdCommand(sampleStatement, (TdConnection)dbConnection);
+                    adapter.SelectCommand = new TdCommand(sampleStatement, conn);
 
                     adapter.UpdateBatchSize = fastTable.Rows.Count;
 

@@ -44,8 +44,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
             {
                 string location = Location + "/" + TrlParser.Encode(row["SpecificName"].ToString().Trim()) + "/" +
                     TrlParser.Encode(row["FunctionName"].ToString().Trim()) + "/" + ConvertUtils.GetFunctionType(row["FunctionType"].ToString()).ToString();
-                FunctionTrl TrlObj = new FunctionTrl(location, Connection);
-                return TrlObj;
+                return new FunctionTrl(location, Connection);
             }
             else
                 return null;

@@ -115,8 +115,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
             prop.Key = false;
             prop.AllowNull = row["Not Null"] is bool ? !((bool)row["Not Null"]) : true;
             prop.Comment = row["Comment"].ToString();
-            ColumnTrl trl = new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
-            return trl;
+            return new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
         }
     }
 }

@@ -106,8 +106,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        string execProt = ConvertUtils.GetExecProtectionMode(row[execProtectionModeHidden].ToString());
-        row[execProtectionMode] = execProt;
+        row[execProtectionMode] = ConvertUtils.GetExecProtectionMode(row[execProtectionModeHidden].ToString());
 
       }// of foreach (FastRow row in this.FastTable)
 
@@ -130,8 +129,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        string nullCallValue = ConvertUtils.GetNullCall(row[nullCallHidden].ToString());
-        row[nullCall] = nullCallValue;
+        row[nullCall] = ConvertUtils.GetNullCall(row[nullCallHidden].ToString());
       }// of foreach (FastRow row in this.FastTable)
 
       table.AcceptChanges();
@@ -151,8 +149,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        string deterministicOptValue = ConvertUtils.GetDeterministicOpt(row[deterministicOptHidden].ToString());
-        row[deterministicOpt] = deterministicOptValue;
+        row[deterministicOpt] = ConvertUtils.GetDeterministicOpt(row[deterministicOptHidden].ToString());
 
       }// of foreach (FastRow row in this.FastTable)
 
@@ -172,8 +169,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
 
 
       foreach (FastRow row in this.FastTable) {
-        ConvertUtils.ParameterStyle ParamStyle = ConvertUtils.GetParameterStyle(row[parameterStyleHidden].ToString());
-        row[parameterStyle] = ParamStyle.ToString();
+        row[parameterStyle] = ConvertUtils.GetParameterStyle(row[parameterStyleHidden].ToString()).ToString();
 
       }// of foreach (FastRow row in this.FastTable)
 
@@ -211,8 +207,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
       FastUtil.HideColumn(table, srcFileLanguageHidden);
 
       foreach (FastRow row in this.FastTable) {
-        ConvertUtils.FunctionLanguage funcLan = ConvertUtils.GetLanguage(row[srcFileLanguageHidden].ToString());
-        row[srcFileLanguage] = funcLan.ToString();
+        row[srcFileLanguage] = ConvertUtils.GetLanguage(row[srcFileLanguageHidden].ToString()).ToString();
 
       }// of foreach (FastRow row in this.FastTable)
 
@@ -235,8 +230,7 @@ namespace Quest.Toad.Teradata.Trl.Functions {
       FastUtil.HideColumn(table, functionTypeHiddenColumn);
 
       foreach (FastRow row in this.FastTable) {
-        ConvertUtils.FunctionType funcType = ConvertUtils.GetFunctionType(row[functionTypeHiddenColumn].ToString());
-        row[functionType] = funcType.ToString();
+        row[functionType] = ConvertUtils.GetFunctionType(row[functionTypeHiddenColumn].ToString()).ToString();
 
       }// of foreach (FastRow row in this.FastTable)
 

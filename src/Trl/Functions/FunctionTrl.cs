@@ -79,8 +79,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
                 if(string.IsNullOrEmpty(functionName.Trim())) {
                     return base.Name;
                 } else {
-                    string name = string.Format("{0} ({1})", functionName, base.Name);
-                    return name;
+                    return string.Format("{0} ({1})", functionName, base.Name);
                 }
             }
             set {
@@ -98,8 +97,7 @@ namespace Quest.Toad.Teradata.Trl.Functions
                     base.Name = specificName;
                     return;
                 } 
-                string result = string.Format("Wrong function Name to parse - {0}", value);
-                Debug.WriteLine(result);
+                Debug.WriteLine(string.Format("Wrong function Name to parse - {0}", value));
             }
         }
     }

@@ -45,8 +45,7 @@ namespace Quest.Toad.Teradata.Trl.Macros
             {
                 return null;
             }
-            MacroTrl trl = new MacroTrl(Location + "/" + TrlParser.Encode(row["TableName"].ToString().TrimEnd()), Connection);
-            return trl;
+            return new MacroTrl(Location + "/" + TrlParser.Encode(row["TableName"].ToString().TrimEnd()), Connection);
         }
 
         public override string Name => "Macros";

@@ -44,9 +44,8 @@ namespace Quest.Toad.Teradata.Trl.Procedures
         {
             if (!row.Table.Columns.Contains("TableName"))
                 return null;
-            ProcedureTrl pTrl = new ProcedureTrl(Location + "/" +
+            return new ProcedureTrl(Location + "/" +
                 TrlParser.Encode(row["TableName"].ToString().TrimEnd()), Connection);
-            return pTrl;
 
         }
         public override string Name

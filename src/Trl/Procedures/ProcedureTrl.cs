@@ -45,8 +45,7 @@ namespace Quest.Toad.Teradata.Trl.Procedures
 		{
 			get
 			{
-				ProcedureScriptTrl scriptTrl = new ProcedureScriptTrl(Location + "/SCRIPT", Connection);
-				return scriptTrl.Source;
+				return new ProcedureScriptTrl(Location + "/SCRIPT", Connection).Source;
 			}
 		}
 

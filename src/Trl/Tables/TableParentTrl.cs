@@ -67,8 +67,7 @@ namespace Quest.Toad.Teradata.Trl.Tables
                 i--;
                 if (parentTableTrl != null && !string.IsNullOrEmpty(indexName))
                 {
-                    var relation = new TrlRelation(indexName, parentTableTrl, parentKeys.ToArray(), childTableTrl, childKeys.ToArray());
-                    parents.Add(relation);
+                    parents.Add(new TrlRelation(indexName, parentTableTrl, parentKeys.ToArray(), childTableTrl, childKeys.ToArray()));
                 }
 			}
             return parents.ToArray();

@@ -73,6 +73,6 @@ namespace Quest.Toad.Teradata.Trl.Tables
 		#endregion
 
 		//This is the part the defines and gets the query strings.
-		new private static Sql TableInfoSql = new Sql(typeof(TablePropertiesTrl), "TableProperties", "Get information for a table");
+		private static Sql TableInfoSql = new Sql(typeof(TablePropertiesTrl), "TableProperties", "Get information for a table");
 	}
 }

@@ -136,9 +136,8 @@ namespace Quest.Toad.Teradata.Trl.TdBaseTrls
                 columnProp.Direction = ParameterDirection.Input;
             }
 
-            ColumnTrl columnTrl = new ColumnTrl(parent.Location + "/" + TrlParser.Encode(paramName),
+            return new ColumnTrl(parent.Location + "/" + TrlParser.Encode(paramName),
                 parent.Connection, columnProp);
-            return columnTrl;
         }
     }
 

@@ -67,8 +67,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return FunctionType.Unknown;
 			}
 
-            string functionKind1 = functionKind.Trim();
-            switch (functionKind1)
+            switch (functionKind.Trim())
             {
                 case "A":
                     return FunctionType.Aggregate;
@@ -94,8 +93,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return FunctionLanguage.Unknown;
 			}
 
-            string language1 = language.Trim();
-            switch (language1)
+            switch (language.Trim())
             {
                 case "C":
                     return FunctionLanguage.C;
@@ -119,8 +117,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return SQLDataAccess.Unknown;
 			}
 			
-            string sqlDataAccess1 = sqlDataAccess.Trim();
-            switch (sqlDataAccess1)
+            switch (sqlDataAccess.Trim())
             {
                 case "Y":
                     return SQLDataAccess.NoSQL;
@@ -170,8 +167,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 			{
 				return ParameterStyle.Unknown;
 			}
-            string parameterStyle1 = parameterStyle.Trim();
-            switch (parameterStyle1)
+            switch (parameterStyle.Trim())
             {
                 case "S":
                     return ParameterStyle.SQL;
@@ -193,8 +189,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return ConvertUtils.notDeterministic;
 			}
 
-            string deterministicOpt1 = deterministicOpt.Trim();
-            if (deterministicOpt1.Equals("Y", StringComparison.InvariantCultureIgnoreCase))
+            if (deterministicOpt.Trim().Equals("Y", StringComparison.InvariantCultureIgnoreCase))
             	return ConvertUtils.deterministic;
             	return ConvertUtils.notDeterministic;
 		}
@@ -207,8 +202,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return "Unknown";
 			}
 			
-            string nullCall1 = nullCall.Trim();
-            if (nullCall1.Equals("Y", StringComparison.InvariantCultureIgnoreCase))
+            if (nullCall.Trim().Equals("Y", StringComparison.InvariantCultureIgnoreCase))
             	return "Call function";
             else
             	return "Return Null";
@@ -222,8 +216,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return "Unknown";
 			}
 			
-            string protectionMode1 = protectionMode.Trim();
-            switch (protectionMode1)
+            switch (protectionMode.Trim())
             {
                 case "P":
                     return "Protected mode";
@@ -282,8 +275,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return string.Empty;
 			}
 
-            string charType1 = charType.Trim();
-            switch (charType1)
+            switch (charType.Trim())
             {
                 case "1":
                     return "LATIN";
@@ -502,8 +494,7 @@ namespace Quest.Toad.Teradata.Trl.Utils
 				return "Unknown";
 			}
 
-            string parameterType1 = parameterType.Trim();
-            switch (parameterType1)
+            switch (parameterType.Trim())
             {
                 case "I":
                     return "In";

@@ -104,8 +104,7 @@ namespace Quest.Toad.Teradata.Trl.Views {
             prop.Key = row["Primary?"] is DBNull ? false : row["Primary?"].ToString().Equals("P");
             prop.UniqueKey = row["Unique?"] is DBNull ? false : row["Unique?"].ToString().Equals("Y");
             prop.AllowNull = row["Not Null"] is bool ? !((bool)row["Not Null"]) : true;
-            ColumnTrl trl = new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
-            return trl;
+            return new ColumnTrl(parent.Location + "/" + TrlParser.Encode(name), parent.Connection, prop);
         }
 
         private static void setCaseSpecificAndUppercase(FastRow row) {

@@ -48,8 +48,7 @@ namespace Quest.Toad.Teradata.Trl.Views
 			{
 				return null;
 			}
-			ViewTrl trl = new ViewTrl(Location + "/" + TrlParser.Encode(row["TableName"].ToString().TrimEnd()),  Connection);
-			return trl;
+			return new ViewTrl(Location + "/" + TrlParser.Encode(row["TableName"].ToString().TrimEnd()),  Connection);
 		}
 
 		public override string Name

@@ -54,8 +54,7 @@ namespace Quest.Toad.Teradata.Trl.Views
         {
             get
             {
-                ViewScriptTrl scriptTrl = new ViewScriptTrl(this.Location + "/SCRIPT", this.Connection);
-                return scriptTrl.Source;
+                return new ViewScriptTrl(this.Location + "/SCRIPT", this.Connection).Source;
             }
         }
 
