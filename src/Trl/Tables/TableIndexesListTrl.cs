@@ -24,7 +24,7 @@ namespace Quest.Toad.Teradata.Trl.Tables
 
         public static void Init()
         {
-            tableIndexesSql.Add("HELP INDEX {{Quote(?)}}.{{Quote(?)}}", "Teradata", "6.0");
+            tableIndexesSql.Add(SQLs.SelectStatements.IndexListSql, "Teradata", "6.0");
         }
 
         protected override void OnQueryDone(object sender)
