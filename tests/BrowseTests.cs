@@ -15,14 +15,14 @@ using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
 {
-    // Jobs 1-13 of DESIGN.md: loading, connecting and browsing a database down to its tables and views.
+    // Loading, connecting and browsing a database down to its tables and views.
     public class BrowseTests
     {
         private const string PetsDdl = "CREATE TABLE Shop.Pets (Id INTEGER, OwnerId INTEGER, Kind CHAR(3));";
         private const string DogsDdl = "CREATE VIEW Shop.Dogs AS SELECT Id, Kind FROM Pets;";
 
         [Fact]
-        public void Job01_LoadPlugin_RunsEveryInitStep()
+        public void LoadPlugin_RunsEveryInitStep()
         {
             Connection conn = Plugin.Connect();
             Assert.StartsWith("SET SESSION DATABASE", CommonSql.ChangeCurrentDatabase.String(conn)); // explicit step
@@ -33,7 +33,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job02_Connect_DefaultDatabaseVersionAndConnectString()
+        public void Connect_DefaultDatabaseVersionAndConnectString()
         {
             Connection conn = Plugin.Connect();
             Assert.Equal("Shop", conn.DefaultSchema);
@@ -52,7 +52,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job03_ObjectTypes_FromTypeTrl()
+        public void ObjectTypes_FromTypeTrl()
         {
             Connection conn = Plugin.Connect();
             TrlCollection types = ((ITrlList)conn.TypeTrl).GetTrls();
@@ -63,7 +63,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job04_Databases_ListAndDatabaseChildren()
+        public void Databases_ListAndDatabaseChildren()
         {
             Connection conn = Plugin.Connect();
             SqlTrl list = (SqlTrl)conn.SchemaTrl;
@@ -77,7 +77,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job05_DatabaseProperties_JournalFlagSplit()
+        public void DatabaseProperties_JournalFlagSplit()
         {
             FastTable table = ((SqlTrl)Plugin.Trl("DATABASE/Shop", "DATABASEINFO")).FastTable;
             FastRow row = Assert.Single(table.Rows);
@@ -90,7 +90,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job06_TablesOfDatabase_TableTrlsAndTheirNodes()
+        public void TablesOfDatabase_TableTrlsAndTheirNodes()
         {
             TrlCollection tables = ((ITrlList)Plugin.Trl("TABLE/Shop")).GetTrls();
             Assert.Equal(new[] { "Owners", "Pets" }, tables.Select(t => t.Name)); // the view Dogs is no table
@@ -102,7 +102,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job07_TableColumns_TypeNullabilityDefaultComment()
+        public void TableColumns_TypeNullabilityDefaultComment()
         {
             SqlTrl list = (SqlTrl)Plugin.Trl("TABLE/Shop/Owners", "COLUMNS");
             ColumnTrl[] columns = list.GetTrls().Cast<ColumnTrl>().ToArray();
@@ -119,7 +119,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job08_TableIndexes_PrimarySecondaryUniqueOrdering()
+        public void TableIndexes_PrimarySecondaryUniqueOrdering()
         {
             FastTable table = ((SqlTrl)Plugin.Trl("TABLE/Shop/Pets", "INDEXES")).FastTable;
             string[] derived = { "Primary or Secondary", "Unique", "Ordered or Partitioned", "Column Names2", "Index Name" };
@@ -133,7 +133,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job09_TableProperties_SizesAndJournalFlags()
+        public void TableProperties_SizesAndJournalFlags()
         {
             FastTable table = ((SqlTrl)Plugin.Trl("TABLE/Shop/Owners", "PROPERTIES")).FastTable;
             FastRow row = Assert.Single(table.Rows);
@@ -146,7 +146,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job10_TableData_RowsTopCountFilterAndError()
+        public void TableData_RowsTopCountFilterAndError()
         {
             TableDataTrl data = (TableDataTrl)Plugin.Trl("TABLE/Shop/Pets", "DATA");
             Assert.IsType<TdTableDataViewControl>(data.Show());
@@ -169,7 +169,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job11_ObjectDdl_SourcesAndScriptControl()
+        public void ObjectDdl_SourcesAndScriptControl()
         {
             Func<string, string> source = location => ((ITrlSource)Plugin.Trl(location)).Source;
             Assert.Equal(PetsDdl, source("TABLE/Shop/Pets"));
@@ -190,7 +190,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job12_ForeignKeys_ParentsAndChildren()
+        public void ForeignKeys_ParentsAndChildren()
         {
             ITrlRelations pets = (ITrlRelations)Plugin.Trl("TABLE/Shop/Pets");
             ITrlRelations owners = (ITrlRelations)Plugin.Trl("TABLE/Shop/Owners");
@@ -207,7 +207,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job13_Views_ColumnsDataAndScript()
+        public void Views_ColumnsDataAndScript()
         {
             ITrl dogs = Assert.Single(((ITrlList)Plugin.Trl("VIEW/Shop")).GetTrls());
             Assert.Equal("View Shop.Dogs", dogs.Description);

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
 {
-    // Jobs 18-27: names and routing, catalog views, explain, import, edits, ODBC, query builder, editor actions, errors, parser.
+    // Names and routing, catalog views, explain, import, edits, ODBC, query builder, editor actions, errors, parser.
     public class ConnectionTests
     {
         // Rows to import, in a FastTable shaped like the table's data (its column names and types).
@@ -35,7 +35,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job18_SchemeQuotesNamesAndRoutesTrls()
+        public void SchemeQuotesNamesAndRoutesTrls()
         {
             Connection conn = Plugin.Connect();
             TrlScheme scheme = conn.Scheme;
@@ -63,7 +63,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job19_UseNonXViewSwitchesListsToVViews()
+        public void UseNonXViewSwitchesListsToVViews()
         {
             Connection conn = Plugin.Connect();
             Func<SqlTrl[]> lists = () => new[] { "TABLE", "VIEW", "MACRO", "PROCEDURE", "FUNCTION" }
@@ -85,7 +85,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job20_ExplainPlanPutsEachStepOnItsLine()
+        public void ExplainPlanPutsEachStepOnItsLine()
         {
             Connection conn = Plugin.Connect();
             string[] plan = conn.GenerateExplainPlan("SELECT * FROM Shop.Pets WHERE Id = 1", "Shop", null)
@@ -100,7 +100,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job21_ImportDataBulkInsertsAFastTable()
+        public void ImportDataBulkInsertsAFastTable()
         {
             Connection conn = Plugin.ConnectToCopy();
             FastTable table = Rows(conn, "Shop/Owners", new object[] { 3, "Cid", "Bergen" }, new object[] { 4, "Dan", null });
@@ -111,7 +111,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job22_SaveChangesWritesInsertsUpdatesAndDeletes()
+        public void SaveChangesWritesInsertsUpdatesAndDeletes()
         {
             Connection conn = Plugin.ConnectToCopy();
             DataTable pets = ((SqlTrl)Example.Program.Resolve(conn, "TABLE/Shop/Pets", "DATA")).FastTable.GetDataTable(conn);
@@ -134,7 +134,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job23_OdbcStringForEachPasswordMode()
+        public void OdbcStringForEachPasswordMode()
         {
             Connection conn = Plugin.Connect();
             string previous = Environment.GetEnvironmentVariable("ODBCSYSINI");
@@ -160,7 +160,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job24_QueryBuilderDialect()
+        public void QueryBuilderDialect()
         {
             Connection conn = Plugin.Connect();
             QueryBuilder.SqlEngine engine = conn.Provider.SqlEngine;
@@ -177,13 +177,13 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job25_EditorActionsOpenSourceAndCreateTableSnippet()
+        public void EditorActionsOpenSourceAndCreateTableSnippet()
         {
             BarItem source = new BarItem();
             ITrl procedure = Plugin.Trl("PROCEDURE/Shop/CountPets");
             new UIActionEntry(source, new UIInvocationPoint(procedure));
             Doe.Actions.SendSourceToEditor(null, new ItemClickEventArgs(source));
-            Assert.Equal(((ITrlSource)procedure).Source, SqlDocument.Last.Editor.Text); // Job 11 checks the DDL itself
+            Assert.Equal(((ITrlSource)procedure).Source, SqlDocument.Last.Editor.Text); // ObjectDdl_SourcesAndScriptControl checks the DDL itself
             BarItem create = new BarItem();
             new UIActionEntry(create, new UIInvocationPoint(Plugin.Trl("TABLE/Shop")));
             Doe.Actions.CreateTable(null, new ItemClickEventArgs(create));
@@ -194,7 +194,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job26_TeradataErrorsBecomeDatabaseExceptions()
+        public void TeradataErrorsBecomeDatabaseExceptions()
         {
             TdException error = Assert.Throws<TdException>(() => Plugin.Connect().Query("SELECT * FROM Shop.Cats"));
             Exception handled = NotificationManager.HandleException(this, error);
@@ -207,7 +207,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job27_ParserAndColumnTypes()
+        public void ParserAndColumnTypes()
         {
             Connection conn = Plugin.Connect();
             ParserShell parser = Assert.IsType<ParserShell>(conn.Parser);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
 {
-    // The rules that the column, property and index jobs rest on: type codes, journal flags, index flags.
+    // The rules that columns, properties and indexes rest on: type codes, journal flags, index flags.
     public class ConvertRuleTests
     {
         private static readonly object Null = DBNull.Value;

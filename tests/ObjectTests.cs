@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
 {
-    // Jobs 14-17: macros, procedures, functions and drop SQL.
+    // Macros, procedures, functions and drop SQL.
     public class ObjectTests
     {
         private static ITrl Child(ITrl trl, string last)
@@ -20,7 +20,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job14_MacroListGivesMacroWithParametersAndDdl()
+        public void MacroListGivesMacroWithParametersAndDdl()
         {
             ITrl macro = ((ITrlList)Plugin.Trl("MACRO/Shop")).GetTrls().Single();
             Assert.Equal("AddOwner", macro.Name);
@@ -35,7 +35,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job15_ProcedureListGivesProcedureWithInOutParametersAndScript()
+        public void ProcedureListGivesProcedureWithInOutParametersAndScript()
         {
             ITrl procedure = ((ITrlList)Plugin.Trl("PROCEDURE/Shop")).GetTrls().Single();
             Assert.Equal("CountPets", procedure.Name);
@@ -49,7 +49,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job16_FunctionListGivesFunctionWithPropertiesParametersAndScript()
+        public void FunctionListGivesFunctionWithPropertiesParametersAndScript()
         {
             ITrl function = ((ITrlList)Plugin.Trl("FUNCTION/Shop")).GetTrls().Single();
             Assert.Equal("Twice (Twice_Int)", function.Name);
@@ -74,7 +74,7 @@ namespace Quest.Toad.Teradata.Tests
         }
 
         [Fact]
-        public void Job17_DropSqlQuotesDatabaseAndObjectNames()
+        public void DropSqlQuotesDatabaseAndObjectNames()
         {
             Assert.Equal("DROP VIEW \"Shop\".\"Dogs\";", ((ITrlDrop)Plugin.Trl("VIEW/Shop/Dogs")).GetDropSql(null));
             Assert.Equal("DROP PROCEDURE \"Shop\".\"CountPets\";", ((ITrlDrop)Plugin.Trl("PROCEDURE/Shop/CountPets")).GetDropSql(null));

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Quest.Toad.Teradata.Tests
 {
-    // The rules the jobs rest on: function and parameter codes, session-mode transactions, import rollback, explain input.
+    // The rules that functions, transactions, import and explain rest on: function and parameter codes, session-mode transactions, import rollback, explain input.
     public class RuleTests
     {
         private static object[] Ids(Connection conn, string table)
